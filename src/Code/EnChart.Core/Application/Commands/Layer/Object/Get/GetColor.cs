@@ -1,0 +1,42 @@
+using System.Text.Json.Serialization;
+using EnChart.Core.Domain.Entities.Layers;
+using EnChart.Core.Domain.Interfaces;
+
+namespace EnChart.Core.Application.Commands.Layer.Object.Get;
+
+/// <summary>
+/// Получает цвет объекта.
+/// </summary>
+public record GetColor : GetCommandBase
+{
+    /// <summary>
+    /// Gets ID слоя.
+    /// </summary>
+    [JsonPropertyName("layerId")]
+    public required uint LayerId { get; init; }
+
+    /// <summary>
+    /// Gets ID объекта.
+    /// </summary>
+    [JsonPropertyName("id")]
+    public required uint Id { get; init; }
+
+    /// <inheritdoc />
+    public override object? ExecuteWithResult(IChartContext context)
+    {
+        var layer = context.FindLayer(LayerId);
+        if (layer == null)
+            return null;
+
+        if (layer.GetObjectColor(Id, out uint colorRgb, out string? vectorImage, out float distance, out string? distanceUnit))
+            return new
+            {
+                colorRgb,
+                vectorImage,
+                distance,
+                distanceUnit
+            };
+
+        return null;
+    }
+}

@@ -1,0 +1,24 @@
+using System;
+using System.Text.Json.Serialization;
+using EnChart.Core.Application.Interfaces;
+using EnChart.Core.Domain.Entities.Layers;
+using EnChart.Core.Domain.Interfaces;
+
+namespace EnChart.Core.Application.Commands.Layer.Common;
+
+public record SetLabelBrightness : CommandBase
+{
+	[JsonPropertyName(name: "layerId")]
+	public required uint LayerId { get; init; }
+
+	[JsonPropertyName(name: "brightness")]
+	public float? Brightness { get; init; }
+
+	public override void Execute(IChartContext context)
+	{
+		if (context.FindLayer(this.LayerId) is not EncLayer layer)
+			throw new InvalidOperationException(message: $"Layer not found: {this.LayerId}");
+
+		layer.LabelBrightness = this.Brightness ?? 1f;
+	}
+}

@@ -1,0 +1,47 @@
+using System;
+using System.Text.Json.Serialization;
+using EnChart.Core.Shared.Constants;
+using EnChart.Core.Domain.Entities.Layers;
+using EnChart.Core.Domain.Interfaces;
+
+namespace EnChart.Core.Application.Commands.Layer.Symbol;
+
+/// <summary>
+/// 按航迹ID显示命令
+/// </summary>
+public record SetShowTrackById : CommandBase
+{
+    /// <summary>
+    /// 目标图层ID（可选）
+    /// </summary>
+    [JsonPropertyName("layerId")]
+    public uint? LayerId { get; init; }
+    
+    /// <summary>
+    /// 航迹ID（rec_num）
+    /// </summary>
+    [JsonPropertyName("objectId")]
+    public required uint ObjectId { get; init; }
+    
+    /// <summary>
+    /// 是否显示
+    /// </summary>
+    [JsonPropertyName("isShow")]
+    public bool? IsShow { get; init; }
+    
+    public override void Execute(IChartContext context)
+    {
+        var symbolLayer = LayerId == null
+            ? context.FindLayerByType(LayerType.Symbol) as EncSymbolLayer
+            : context.FindLayer(LayerId.Value) as EncSymbolLayer;
+        
+        if (symbolLayer == null)
+        {
+            throw new InvalidOperationException(LayerId != null 
+                ? $"Symbol layer not found: {LayerId}" 
+                : "No Symbol layer found in context");
+        }
+        
+        symbolLayer.SetShowTrackById(ObjectId, IsShow ?? true);
+    }
+}

@@ -1,0 +1,33 @@
+namespace EnChart.Core.Application.Commands.Viewport.View;
+
+using System.Text.Json.Serialization;
+using EnChart.Core.Application.Interfaces;
+using EnChart.Core.Domain.Interfaces;
+using EnChart.Core.Domain.ValueObjects;
+
+public record ZoomAt : CommandBase, IPriorityCommand, IAutoUpdateCommand
+{
+    [JsonPropertyName("center")]
+    public required ScreenPoint Center { get; init; }
+    
+    [JsonPropertyName("delta")]
+    public required int Delta { get; init; }
+
+    public override void Execute(IChartContext context)
+    {
+        int steps = Math.Abs(this.Delta) / 120;
+        if (steps == 0) steps = 1;
+
+        for (int i = 0; i < steps; i++)
+        {
+            if (this.Delta > 0)
+            {
+                context.ZoomIn(1);
+            }
+            else
+            {
+                context.ZoomOut(1);
+            }
+        }
+    }
+}

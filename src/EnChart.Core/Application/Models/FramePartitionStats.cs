@@ -1,0 +1,8 @@
+namespace EnChart.Core.Application.Models;
+
+/// <summary>
+/// パーティション統計
+/// </summary>
+public record FramePartitionStats(
+    long FramesSent,
+    long FramesDropped);

@@ -1,0 +1,10 @@
+namespace EnChart.Core.Shared.Constants;
+
+/// <summary>
+/// 차트 경계면 스타일 (_EnEncBoundariesStylec.C.B.LS)
+/// </summary>
+public enum ChartBoundariesStyle : short
+{
+    Plain = 1,
+    Symbolized = 2,
+}

@@ -1,0 +1,12 @@
+namespace EnChart.Core.Shared.Constants;
+
+/// <summary>
+/// 해도 표시 카테고리 (_D.C.C)
+/// </summary>
+public enum ChartDisplayCategory : short
+{
+    Base = 0,
+    Standard = 1,
+    Other = 2,
+    All = 3,
+}
