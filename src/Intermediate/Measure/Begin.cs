@@ -25,7 +25,7 @@ namespace EnChart.Core.Application.Commands.Measure
         public string? TextColor { get; init; } = "#000000"; // Default black
         
         [JsonPropertyName("calcType")]
-        public CalcType CalcType { get; init; } = CalcType.RangeBearing; // Default to let C++ decide
+        public CalcType CalcType { get; init; } = CalcType.Line; // Default to let C++ decide
         
         [JsonPropertyName("showRect")]
         public bool ShowRect { get; init; }  // Default false

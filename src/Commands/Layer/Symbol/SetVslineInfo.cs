@@ -71,7 +71,7 @@ public record SetVslineInfo : CommandBase
     {
         EncSymbolLayer? layer = LayerId is not null
             ? context.FindLayer(LayerId.Value) as EncSymbolLayer
-            : context.FindLayerByType(Shared.Constants.LayerType.Symbol) as EncSymbolLayer;
+            : context.FindLayerByType(EnChart.Core.Shared.Constants.LayerType.Symbol) as EncSymbolLayer;
 
         if (layer is null)
         {

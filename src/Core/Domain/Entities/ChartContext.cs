@@ -379,7 +379,7 @@ public class ChartContext : IChartContext, IDisposable, IChartContext_Internal, 
         using var colorHandle = color.CreateHandle();
         bool boolCalcType = (short)calcType != 0;
         bool isCircle = calcType == CalcType.CircleArea;
-        return NativeEncUtil.CalBegin(_wrapper.GetHandle(), x, y, colorHandle.DangerousGetHandle(), (short)unit, textSize, textColor, boolCalcType, isCircle, showRect);
+        return NativeEncUtil.CalBegin(_wrapper.GetHandle(), x, y, colorHandle.Pointer, (short)unit, textSize, textColor, boolCalcType, isCircle, showRect);
     }
 
     public bool CalMove(int x, int y)
@@ -809,6 +809,10 @@ public class ChartContext : IChartContext, IDisposable, IChartContext_Internal, 
     {
         _lastChartMode = mode;
     }
+
+    void IChartContext_Internal.SetLastChartMode(ChartDisplayMode mode) => SetLastChartMode(mode);
+
+    void IChartContext_Internal.HandleNativeCrash(NativeInstanceCrashException ex) => HandleNativeCrash(ex);
 
     public bool TryRecover()
     {

@@ -563,7 +563,7 @@ public class EncSettings : IEncSettings
         get
         {
             ThrowIfDisposed();
-            return new CompassSettings(30.0f, ScreenPosition.UpperLeft, "#000000", "#FF0000", "#0000FF");
+            return new CompassSettings(30.0f, ScreenPosition.LeftTop, "#000000", "#FF0000", "#0000FF");
         }
         set
         {

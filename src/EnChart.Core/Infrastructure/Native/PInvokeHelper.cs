@@ -124,6 +124,13 @@ namespace EnChart.Core.Infrastructure.Native
             }
         }
 
+        public static T ExecuteSafe<T>(Func<T> func, string methodName)
+        {
+            T result = default!;
+            ExecuteSafe(() => { result = func(); }, methodName);
+            return result;
+        }
+
         private static bool IsNativeCrash(ExternalException ex)
         {
             return ex.ErrorCode switch

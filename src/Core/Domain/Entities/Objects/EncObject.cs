@@ -173,7 +173,7 @@ namespace EnChart.Core.Domain.Entities.Objects
         /// <remarks>Python: setOwner()</remarks>
         public virtual bool SetOwner(IChartObject owner)
         {
-            _owner = (uint)(owner != null ? owner.ID : -1);
+            _owner = owner != null ? owner.ID : uint.MaxValue;
             return true;
         }
 

@@ -14,11 +14,11 @@ public interface IEncSettings : IDisposable
 
     // ========== Position Settings ==========
     LatLng CenterPosition { get; set; }
-    (int x, int y) CenterOffset { set; }
+    (int X, int Y) CenterOffset { set; }
     void SetWindow(int width, int height);
-    (int width, int height) GetWindow();
+    (int Width, int Height) GetWindow();
     void SetPosition(double longitude, double latitude, bool sync = false);
-    (double longitude, double latitude) GetPosition();
+    (double Longitude, double Latitude) GetPosition();
     void MoveCenter(int x, int y);
 
     // ========== Scale Settings ==========
@@ -105,7 +105,7 @@ public interface IEncSettings : IDisposable
     // ========== Viewing Group Settings ==========
     void SetFrameInfoVisibility(string color, short textSize = 20, bool show = true);
     void SetScaleBar(ScreenPosition position, string color, float margin, bool showNauticalMiles, bool lineup, bool show);
-    (ScreenPosition position, string color, float margin, bool showNauticalMiles, bool lineup) GetScaleBar();
+    (ScreenPosition Position, string Color, float Margin, bool ShowNauticalMiles, bool Lineup) GetScaleBar();
     void SetCompass(float radius, ScreenPosition position, string circleColor, string northColor, string southColor, bool show);
     void SetCompassVisibility(bool show);
 

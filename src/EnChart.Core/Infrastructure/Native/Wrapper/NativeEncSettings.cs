@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Runtime.InteropServices;
 using EnChart.Core.Infrastructure.Native.Handle;
-using EnChart.Core.Infrastructure.Native.Logging;
 
 namespace EnChart.Core.Infrastructure.Native.Wrapper
 {

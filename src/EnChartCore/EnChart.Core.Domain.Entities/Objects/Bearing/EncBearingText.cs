@@ -4,7 +4,6 @@ using EnChart.Core.Domain.Entities.Layers;
 using EnChart.Core.Domain.Interfaces;
 using EnChart.Core.Infrastructure.Native.Handle;
 using EnChart.Core.Infrastructure.Native.Handle.Layer;
-using EnChart.Core.Infrastructure.Native.Wrapper.Enums;
 using EnChart.Core.Infrastructure.Native.Wrapper.Layer;
 using EnChart.Core.Shared.Constants;
 using EnChart.Core.Shared.Util;
@@ -22,8 +21,8 @@ public record EncBearingText : EncObject
 
     [JsonPropertyName("text")] public string Text { get; set; } = "";    // Wchar -> string
     [JsonPropertyName("textColor")] public string TextColor { get; set; } = "#FF000000"; // Argb(UInt32)
-    [JsonPropertyName("encoding")] public TextEncoding Encoding { get; set; } = TextEncoding.Ansi;
-    [JsonPropertyName("textPosition")] public TextPosition Position { get; set; } = TextPosition.LT;
+    [JsonPropertyName("encoding")] public TextEncoding Encoding { get; set; } = TextEncoding.ASCII;
+    [JsonPropertyName("textPosition")] public TextPosition Position { get; set; } = TextPosition.LEFT_TOP;
     [JsonPropertyName("textSize")] public short Size { get; set; }
     [JsonPropertyName("isBackground")] public bool IsBackground { get; set; } // Bool32
     #endregion

@@ -4,7 +4,6 @@ using EnChart.Core.Domain.Interfaces;
 using EnChart.Core.Domain.ValueObjects;
 using EnChart.Core.Infrastructure.Native.Handle;
 using EnChart.Core.Infrastructure.Native.Handle.Layer;
-using EnChart.Core.Infrastructure.Native.Wrapper.Enums;
 using EnChart.Core.Infrastructure.Native.Wrapper.Layer;
 using EnChart.Core.Shared.Constants;
 using EnChart.Core.Shared.Util;

@@ -28,6 +28,6 @@ public record SetLabelShow : CommandBase
 		if (context.FindLayer(this.LayerId) is not EncLayer layer)
 			throw new InvalidOperationException(message: $"Layer not found: {this.LayerId}");
 
-		layer.SetShowLabel(ownerId: this.OwnerId, order: this.Order ?? -1, index: this.Index ?? -1, isShow: this.IsShow ?? true);
+		layer.SetShowLabel(ownerId: this.OwnerId, order: this.Order ?? -1, index: this.Index ?? -1, show: this.IsShow ?? true);
 	}
 }

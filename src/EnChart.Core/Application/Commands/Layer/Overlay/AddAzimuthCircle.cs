@@ -140,7 +140,7 @@ public record AddAzimuthCircle : CommandBase
                 objectId,
                 fromOwnship: FromOwnship ?? true,
                 radius: Radius ?? 0,
-                radiusUnit: RadiusUnit ?? default,
+                unit: RadiusUnit ?? default,
                 rotationMode: RotationMode ?? 1);
         }
     }

@@ -140,22 +140,22 @@ public record AddGrid : CommandBase
             isText: IsText,
             isDMS: IsDMS,
             textSize: TextSize,
-            paint: paint,
+            color: paint,
             isShow: IsShow);
 
         // 확장 필드 설정
         if (gridId != uint.MaxValue)
         {
             overlayLayer.SetGridExtStyle(
-                objectId: gridId,
+                id: gridId,
                 coordType: (short)(CoordType ?? 0),
                 showDecimal: ShowDecimal ?? true,
                 showZone: ShowZone ?? true,
                 precision: Precision ?? 5,
                 showBlock: ShowBlock ?? true,
-                showGradiate: ShowGradiate ?? true,
-                gradiateCount: GradiateCount ?? 5,
-                gradiateSize: GradiateSize ?? 8);
+                showGradiation: ShowGradiate ?? true,
+                gradiationCount: GradiateCount ?? 5,
+                gradiationSize: GradiateSize ?? 8);
         }
     }
 }

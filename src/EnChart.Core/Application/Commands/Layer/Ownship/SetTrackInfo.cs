@@ -1,9 +1,7 @@
 using EnChart.Core.Domain.Interfaces;
 using EnChart.Core.Domain.Entities.Layers;
-using EnChart.Core.Domain.Entities.Symbols;
 using System.Drawing;
 using EnChart.Core.Domain.ValueObjects;
-using EnChart.Core.Infrastructure.Parser;
 using EnChart.Core.Shared.Constants;
 using System.Text.Json.Serialization;
 

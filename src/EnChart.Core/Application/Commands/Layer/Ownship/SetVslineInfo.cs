@@ -1,7 +1,6 @@
 using System.Text.Json.Serialization;
 using EnChart.Core.Domain.Entities.Layers;
 using EnChart.Core.Domain.Interfaces;
-using EnChart.Core.Infrastructure.Parser;
 using EnChart.Core.Shared.Constants;
 using EnChart.Core.Shared.Util;
 

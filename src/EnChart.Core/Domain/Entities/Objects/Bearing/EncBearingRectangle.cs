@@ -1,6 +1,5 @@
 using System.Text.Json.Serialization;
 using EnChart.Core.Domain.Entities.Layers;
-using EnChart.Core.Domain.Ext;
 using EnChart.Core.Domain.Interfaces;
 using EnChart.Core.Domain.ValueObjects;
 using EnChart.Core.Infrastructure.Native.Handle.Layer;
@@ -41,18 +40,18 @@ public record EncBearingRectangle : EncObject
         using var paintHandle = this.paint?.CreateHandle() ?? EnChart.Core.Infrastructure.Native.Handle.ColorInfoHandle.Null;
 
         outObj = NativeEncLayerObj.MakeRectangleBearingDistance(
-            handle: layerHandle,
-            owner: _owner,
-            bearing1: LeftTop.Bearing,
-            distance1: LeftTop.Distance,
-            bearing2: RightBottom.Bearing,
-            distance2: RightBottom.Distance,
+            layer: layerHandle,
+            ownerId: _owner,
+            ltBearing: LeftTop.Bearing,
+            ltDistance: LeftTop.Distance,
+            rbBearing: RightBottom.Bearing,
+            rbDistance: RightBottom.Distance,
             unit: (short)Unit,
-            angle: RotateAngle,
-            fixId: ID,
-            nOrder: Order,
-            paintInfo: paintHandle,
-            visible: IsShow);
+            rotation: RotateAngle,
+            id: ID,
+            order: Order,
+            colorHandle: paintHandle,
+            show: IsShow);
 
         return outObj != nint.Zero;
     }

@@ -1,6 +1,5 @@
 using System.Text.Json.Serialization;
 using EnChart.Core.Domain.Entities.Layers;
-using EnChart.Core.Domain.Ext;
 using EnChart.Core.Domain.Interfaces;
 using EnChart.Core.Infrastructure.Native.Handle.Layer;
 using EnChart.Core.Infrastructure.Native.Wrapper.Layer;
@@ -70,35 +69,35 @@ public record EncBearingSector : EncObject
         if (this.InnerRadius <= 0)
         {
             outObj = NativeEncLayerObj.MakeSectorBearingDistance(
-                handle: layerHandle,
-                owner: _owner,
+                layer: layerHandle,
+                ownerId: _owner,
                 bearing: Bearing,
                 distance: Distance,
-                redius: Radius,
+                radius: Radius,
                 startAngle: StartAngle,
                 sweepAngle: SweepAngle,
                 unit: (short)Unit,
-                fixId: ID,
-                nOrder: Order,
-                paintInfo: paintHandle,
-                visible: IsShow);
+                id: ID,
+                order: Order,
+                colorHandle: paintHandle,
+                show: IsShow);
         }
         else
         {
             outObj = NativeEncLayerObj.MakeSector2BearingDistance(
-                handle: layerHandle,
-                owner: _owner,
+                layer: layerHandle,
+                ownerId: _owner,
                 bearing: Bearing,
                 distance: Distance,
-                innerRedius: InnerRadius,
-                redius: Radius,
+                radiusInner: InnerRadius,
+                radiusOuter: Radius,
                 startAngle: StartAngle,
                 sweepAngle: SweepAngle,
                 unit: (short)Unit,
-                fixId: ID,
-                nOrder: Order,
-                paintInfo: paintHandle,
-                visible: IsShow);
+                id: ID,
+                order: Order,
+                colorHandle: paintHandle,
+                show: IsShow);
         }
 
         return outObj != nint.Zero;

@@ -1,6 +1,5 @@
 using System.Text.Json.Serialization;
 using EnChart.Core.Domain.Entities.Layers;
-using EnChart.Core.Domain.Ext;
 using EnChart.Core.Domain.Interfaces;
 using EnChart.Core.Domain.ValueObjects;
 using EnChart.Core.Infrastructure.Native.Handle.Layer;
@@ -88,62 +87,62 @@ public record EncBearingSymbol : EncObject
         if (IsFixedPos)
         {
             outObj = NativeEncLayerObj.MakeBearingSymbolPosition(
-                handle: layerHandle,
-                fixLon: FixedPosition.Lon,
-                fixLat: FixedPosition.Lat,
+                layer: layerHandle,
+                lon: FixedPosition.Lon,
+                lat: FixedPosition.Lat,
                 bearing: Bearing,
-                symbol: Symbol,
-                nTrackType: (short)TrackType,
-                fSpeed: Speed,
-                fCourse: Course,
-                fHeading: Heading,
+                symbolName: Symbol,
+                trackType: (short)TrackType,
+                speed: Speed,
+                course: Course,
+                heading: Heading,
                 width: Width,
                 height: Height,
-                sFixID: ID,
-                nPointExt: (short)ReferencePointExt,
-                paintInfo: paintHandle,
+                id: ID,
+                ext: (short)ReferencePointExt,
+                colorHandle: paintHandle,
                 show: IsShow,
-                select: IsSelect,
-                pointRed: ReferencePointSize,
+                selectable: IsSelect,
+                extSize: ReferencePointSize,
                 maxRange: MaxRange,
                 unit: (short)Unit);
         }
         else if (_owner != 0)
         {
             outObj = NativeEncLayerObj.MakeBearingSymbolOwner(
-                handle: layerHandle,
-                owner: _owner,
+                layer: layerHandle,
+                ownerId: _owner,
                 bearing: Bearing,
-                symbol: Symbol,
-                nTrackType: (short)TrackType,
-                fSpeed: Speed,
-                fCourse: Course,
-                fHeading: Heading,
+                symbolName: Symbol,
+                trackType: (short)TrackType,
+                speed: Speed,
+                course: Course,
+                heading: Heading,
                 width: Width,
                 height: Height,
-                sFixID: ID,
-                paintInfo: paintHandle,
+                id: ID,
+                colorHandle: paintHandle,
                 show: IsShow,
-                select: IsSelect,
+                selectable: IsSelect,
                 maxRange: MaxRange,
                 unit: (short)Unit);
         }
         else
         {
             outObj = NativeEncLayerObj.MakeBearingSymbol(
-                handle: layerHandle,
+                layer: layerHandle,
                 bearing: Bearing,
-                symbol: Symbol,
-                nTrackType: (short)TrackType,
-                fSpeed: Speed,
-                fCourse: Course,
-                fHeading: Heading,
+                symbolName: Symbol,
+                trackType: (short)TrackType,
+                speed: Speed,
+                course: Course,
+                heading: Heading,
                 width: Width,
                 height: Height,
-                sFixID: ID,
-                paintInfo: paintHandle,
+                id: ID,
+                colorHandle: paintHandle,
                 show: IsShow,
-                select: IsSelect,
+                selectable: IsSelect,
                 maxRange: MaxRange,
                 unit: (short)Unit);
         }

@@ -13,7 +13,7 @@ public record EncOffsetText : EncObject
     private short size = 12;
     private string textColor = "#FF000000";
     private TextEncoding encoding = TextEncoding.UTF8;
-    private TextPosition position = TextPosition.Center;
+    private TextPosition position = TextPosition.MIDDLE;
     private bool isBackground = false;
     private double offsetX = 0;
     private double offsetY = 0;

@@ -79,7 +79,7 @@ public record AddSymbol : CommandBase
     public override void Execute(IChartContext context) { 
         EncSymbolLayer? layer = LayerId.HasValue 
             ? context.FindLayer(LayerId.Value) as EncSymbolLayer
-            : context.FindLayerByType(Shared.Constants.LayerType.Symbol) as EncSymbolLayer;
+            : context.FindLayerByType(EnChart.Core.Shared.Constants.LayerType.Symbol) as EncSymbolLayer;
 
         if (layer == null)
         {

@@ -31,7 +31,7 @@ public record SetMinimapColor : CommandBase
     {
         EncSymbolLayer? layer = LayerId.HasValue 
             ? context.FindLayer(LayerId.Value) as EncSymbolLayer
-            : context.FindLayerByType(Shared.Constants.LayerType.Symbol) as EncSymbolLayer;
+            : context.FindLayerByType(EnChart.Core.Shared.Constants.LayerType.Symbol) as EncSymbolLayer;
 
         if (layer == null)
         {

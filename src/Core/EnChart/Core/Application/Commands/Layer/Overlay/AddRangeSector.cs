@@ -123,7 +123,7 @@ public record AddRangeSector : CommandBase
     {
         EncOverlayLayer overlayLayer = LayerId.HasValue
             ? context.FindLayer(LayerId.Value) as EncOverlayLayer
-            : context.FindLayerByType(Shared.Constants.LayerType.Overlay) as EncOverlayLayer;
+            : context.FindLayerByType(EnChart.Core.Shared.Constants.LayerType.Overlay) as EncOverlayLayer;
 
         if (overlayLayer == null)
         {
