@@ -8,7 +8,7 @@ namespace EnChart.Core.Infrastructure.Native.Wrapper.Coord
     /// </summary>
     public static class NativeEncCoord
     {
-        private const string DllName = "EnChart.Native.dll";
+        private const string DllName = "EnChart.Native";
 
         // --- UTM ---
         [DllImport(DllName, CallingConvention = CallingConvention.Cdecl)]
