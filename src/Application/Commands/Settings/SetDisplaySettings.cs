@@ -1,6 +1,7 @@
 using System.Text.Json.Serialization;
 using EnChart.Core.Application.Interfaces;
 using EnChart.Core.Domain.Interfaces;
+using EnChart.Core.Domain.Interfaces.Internals;
 using EnChart.Core.Shared.Constants;
 
 namespace EnChart.Core.Application.Commands.Settings;
@@ -65,6 +66,7 @@ public record SetDisplaySettings : CommandBase, ISettingsCommand
         if (ChartMode.HasValue)
         {
             context.Settings.SetChartMode(ChartMode.Value, shouldTrace);
+            (context as IChartContext_Internal)?.SetLastChartMode(ChartMode.Value);
         }
 
         if (ChartMapMode.HasValue)

@@ -1,6 +1,8 @@
 using System.Threading.Channels;
 using EnChart.Core.Application.Interfaces;
 using EnChart.Core.Domain.Interfaces;
+using EnChart.Core.Domain.Interfaces.Internals;
+using EnChart.Core.Shared.Exceptions;
 
 namespace EnChart.Core.Application.Services;
 
@@ -125,6 +127,10 @@ public sealed class CommandDispatcher : ICommandDispatcher, IDisposable, IComman
 
             if (CommandProcessorBase_Helpers.IsSettingsCommand(command))
                 _isSettingsDirty = true;
+        }
+        catch (NativeInstanceCrashException ex) when (_context is IChartContext_Internal chart)
+        {
+            chart.HandleNativeCrash(ex);
         }
         catch (Exception)
         {
