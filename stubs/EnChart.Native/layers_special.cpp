@@ -85,8 +85,11 @@ void IEncOverlayLayer_Destroy(EncLayerH handle) {
     DropLayer(LAYER(handle));
 }
 
+/* overlay Add* take id 0 as "assign one" (the managed side's default id) */
+static uint32_t OverlayId(uint32_t id) { return id == 0 ? NO_ID : id; }
+
 static Obj* GridObj(uint32_t id, int16_t fFull, int16_t fText, int16_t fDms, int16_t tsz, const ColorInfo* oc, int16_t fShow) {
-    Obj* o = NewObj(23, id, oc, fShow);
+    Obj* o = NewObj(23, OverlayId(id), oc, fShow);
     o->values["Full"] = fFull;
     o->values["Text"] = fText;
     o->values["Dms"] = fDms;
@@ -111,7 +114,7 @@ uint32_t IEncOverlayLayer_AddGridEx(EncLayerH handle, double baseLon, double bas
 }
 
 static Obj* RangeObj(int16_t type, double lon, double lat, int16_t cnt, float dist, int16_t unit, uint32_t id, int16_t fText, const ColorInfo* oc, int16_t fShow) {
-    Obj* o = NewObj(type, id, oc, fShow);
+    Obj* o = NewObj(type, OverlayId(id), oc, fShow);
     o->lon = lon;
     o->lat = lat;
     o->values["Count"] = cnt;
@@ -140,7 +143,7 @@ uint32_t IEncOverlayLayer_AddRangeCircleEx(EncLayerH handle, double lon, double 
 uint32_t IEncOverlayLayer_AddAzimuthCircle(EncLayerH handle, int16_t aac, int16_t fInside, uint32_t id, int16_t fText, const ColorInfo* oc, int16_t fShow) {
     LOCK;
     CHECK_HANDLE(handle, Kind::Layer, NO_ID);
-    Obj* o = NewObj(26, id, oc, fShow);
+    Obj* o = NewObj(26, OverlayId(id), oc, fShow);
     o->values["Aac"] = aac;
     o->values["Inside"] = fInside;
     o->values["Text"] = fText;

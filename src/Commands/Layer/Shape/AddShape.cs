@@ -62,7 +62,7 @@ public record AddShape : CommandBase
         EncShapeLayer? layer;
         if (LayerId is null)
         {
-            layer = context.FindLayerByType(LayerType.User) as EncShapeLayer;
+            layer = context.FindLayerByType(LayerType.Shape) as EncShapeLayer;
         }
         else
         {

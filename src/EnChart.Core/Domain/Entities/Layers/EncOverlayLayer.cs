@@ -452,20 +452,14 @@ namespace EnChart.Core.Domain.Entities.Layers
                 throw new InvalidOperationException("Layer not initialized");
             }
 
-            return NativeEncOverlayLayer.SetRangeCircleExtStyle(
+            return NativeEncOverlayLayer.SetRangeSectorExtStyle(
                 _handle,
                 id,
-                0.0f,
-                0.0f,
                 angleInterval,
                 innerRadius,
                 paint != null ? (ColorInfo)paint : (ColorInfo?)null,
                 textDirection,
                 showText,
-                1,
-                false,
-                true,
-                false,
                 show);
         }
     }

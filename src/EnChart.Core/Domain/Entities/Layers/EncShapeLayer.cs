@@ -23,7 +23,7 @@ namespace EnChart.Core.Domain.Entities.Layers
             }
 
             _handle = LayerHandle.Create(
-                LayerType.User,
+                LayerType.Shape,
                 ID,
                 IsShow);
 

@@ -87,7 +87,7 @@ namespace EnChart.Core.Application.Commands.Layer.Shape
             // 대상 레이어 찾기
             var layer = LayerId.HasValue
                 ? context.FindLayer(LayerId.Value) as EncShapeLayer
-                : context.FindLayerByType(LayerType.User) as EncShapeLayer;
+                : context.FindLayerByType(LayerType.Shape) as EncShapeLayer;
 
             if (layer == null)
             {
