@@ -414,6 +414,10 @@ int16_t IEncSymbolLayer_SetShowTrackById(EncLayerH handle, uint32_t id, int16_t 
 int16_t IEncSymbolLayer_RemoveCurrentTrack(EncLayerH handle, uint32_t id) {
     LOCK;
     CHECK_HANDLE(handle, Kind::Layer, 0);
+    if (id == 0) {  /* 0: the tracks of every symbol */
+        for (auto& o : LAYER(handle)->objs) o->values["TrackRemoved"] = 1;
+        return 1;
+    }
     Obj* o = ObjOf(LAYER(handle), id, __func__);
     if (!o) return 0;
     o->values["TrackRemoved"] = 1;

@@ -98,7 +98,7 @@ public record AddSymbol : CommandBase
             Course ?? 0f,
             Heading ?? 0f,
             CenterOffset,
-            ID ?? 0,
+            ID ?? uint.MaxValue,
             IsShow ?? true,
             IsSelectable ?? true,
             IsRotatable ?? true
