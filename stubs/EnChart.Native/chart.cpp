@@ -5,6 +5,7 @@
 #include <filesystem>
 #include <fstream>
 #include <set>
+#include <tuple>
 
 namespace {
 typedef std::vector<std::pair<float, float>> Pts;
@@ -110,6 +111,13 @@ int16_t Zoom(Chart* c, double factor, bool at, int32_t x, int32_t y) {
 }
 
 /* ---- immediate-mode primitives ---- */
+/* the Render* exports get x = lon, y = lat: their screen point through the view */
+std::pair<float, float> XY(Chart* c, float lon, float lat) {
+    double x, y;
+    LL2XY(c->settings, lon, lat, x, y);
+    return {(float)x, (float)y};
+}
+
 int16_t Add(Chart* c, Pts pts, uint32_t color) {
     c->prims.push_back(Prim{std::move(pts), color});
     return 1;
@@ -118,7 +126,7 @@ int16_t Add(Chart* c, Pts pts, uint32_t color) {
 int16_t FromArray(Chart* c, const float* p, int32_t npt, int32_t min, const ColorInfo* oc, bool close, const char* func) {
     if (!p || npt < min) { SetError(func, 2, "need at least " + std::to_string(min) + " points"); return 0; }
     Pts pts;
-    for (int32_t i = 0; i < npt; i++) pts.push_back({p[2 * i], p[2 * i + 1]});
+    for (int32_t i = 0; i < npt; i++) pts.push_back(XY(c, p[2 * i], p[2 * i + 1]));
     if (close) pts.push_back(pts.front());
     return Add(c, std::move(pts), ColorOf(oc).lcolor);
 }
@@ -337,7 +345,7 @@ ENC_API void* IEnChart_ReleaseImageFile(EnChartH handle, void* image) {
 
 ENC_API int16_t IEnChart_RenderLine(EnChartH handle, float x1, float y1, float x2, float y2, const ColorInfo* oc, float) {
     LOCK; CHECK_HANDLE(handle, Kind::Chart, -1);
-    return Add(C(handle), {{x1, y1}, {x2, y2}}, ColorOf(oc).lcolor);
+    return Add(C(handle), {XY(C(handle), x1, y1), XY(C(handle), x2, y2)}, ColorOf(oc).lcolor);
 }
 ENC_API int16_t IEnChart_RenderLines(EnChartH handle, const float* points, int32_t npt, const ColorInfo* oc, float) {
     LOCK; CHECK_HANDLE(handle, Kind::Chart, -1); return FromArray(C(handle), points, npt, 2, oc, false, __func__);
@@ -350,6 +358,8 @@ ENC_API int16_t IEnChart_RenderPolygon(EnChartH handle, const float* points, int
 }
 ENC_API int16_t IEnChart_RenderRectangle(EnChartH handle, float l, float t, float r, float b, const ColorInfo* oc, float rot, float) {
     LOCK; CHECK_HANDLE(handle, Kind::Chart, -1);
+    std::tie(l, t) = XY(C(handle), l, t);
+    std::tie(r, b) = XY(C(handle), r, b);
     double cx = (l + r) / 2.0, cy = (t + b) / 2.0, a = rot * PI / 180, ca = std::cos(a), sa = std::sin(a);
     const float xs[5] = {l, r, r, l, l}, ys[5] = {t, t, b, b, t};
     Pts pts;
@@ -361,14 +371,17 @@ ENC_API int16_t IEnChart_RenderRectangle(EnChartH handle, float l, float t, floa
 }
 ENC_API int16_t IEnChart_RenderEllipse(EnChartH handle, float x, float y, float rx, float ry, const ColorInfo* oc, float rot, float) {
     LOCK; CHECK_HANDLE(handle, Kind::Chart, -1);
+    std::tie(x, y) = XY(C(handle), x, y);
     return Add(C(handle), Arc(x, y, rx, ry, rot, 0, 360), ColorOf(oc).lcolor);
 }
 ENC_API int16_t IEnChart_RenderArc(EnChartH handle, float x, float y, float r, float start, float sweep, const ColorInfo* oc, float) {
     LOCK; CHECK_HANDLE(handle, Kind::Chart, -1);
+    std::tie(x, y) = XY(C(handle), x, y);
     return Add(C(handle), Arc(x, y, r, r, 0, start, sweep), ColorOf(oc).lcolor);
 }
 ENC_API int16_t IEnChart_RenderSector(EnChartH handle, float x, float y, float r, float start, float sweep, const ColorInfo* oc, float) {
     LOCK; CHECK_HANDLE(handle, Kind::Chart, -1);
+    std::tie(x, y) = XY(C(handle), x, y);
     Pts pts{{x, y}}, arc = Arc(x, y, r, r, 0, start, sweep);
     pts.insert(pts.end(), arc.begin(), arc.end());
     pts.push_back({x, y});
@@ -376,6 +389,7 @@ ENC_API int16_t IEnChart_RenderSector(EnChartH handle, float x, float y, float r
 }
 ENC_API int16_t IEnChart_RenderSector2(EnChartH handle, float x, float y, float ri, float ro, float start, float sweep, const ColorInfo* oc, float) {
     LOCK; CHECK_HANDLE(handle, Kind::Chart, -1);
+    std::tie(x, y) = XY(C(handle), x, y);
     Pts pts = Arc(x, y, ro, ro, 0, start, sweep), inner = Arc(x, y, ri, ri, 0, start + sweep, -sweep);
     pts.insert(pts.end(), inner.begin(), inner.end());
     pts.push_back(pts.front());
@@ -383,17 +397,17 @@ ENC_API int16_t IEnChart_RenderSector2(EnChartH handle, float x, float y, float 
 }
 ENC_API int16_t IEnChart_RenderImage(EnChartH handle, void* image, float x, float y, float, float, float) {
     LOCK; CHECK_HANDLE(handle, Kind::Chart, -1);
-    if (!images.count(static_cast<std::string*>(image))) { SetError(__func__, 2, "not an image from IEnChart_LoadImageFile"); return 0; }
-    return Add(C(handle), {{x, y}}, ColorOf(nullptr).lcolor);
+    if (!image) { SetError(__func__, 2, "no image"); return 0; }
+    return Add(C(handle), {XY(C(handle), x, y)}, ColorOf(nullptr).lcolor);
 }
 ENC_API int16_t IEnChart_RenderStream(EnChartH handle, const void* image, int32_t width, int32_t height, float x, float y, int16_t, float, float, float) {
     LOCK; CHECK_HANDLE(handle, Kind::Chart, -1);
     if (!image || width <= 0 || height <= 0) { SetError(__func__, 2, "no image data"); return 0; }
-    return Add(C(handle), {{x, y}}, ColorOf(nullptr).lcolor);
+    return Add(C(handle), {XY(C(handle), x, y)}, ColorOf(nullptr).lcolor);
 }
 ENC_API int16_t IEnChart_RenderText(EnChartH handle, const char* str, float x, float y, uint32_t tcolor, float, int16_t, int16_t, float) {
     LOCK; CHECK_HANDLE(handle, Kind::Chart, -1);
     if (!str || !*str) { SetError(__func__, 2, "no text"); return 0; }
-    return Add(C(handle), {{x, y}}, tcolor);
+    return Add(C(handle), {XY(C(handle), x, y)}, tcolor);
 }
 }

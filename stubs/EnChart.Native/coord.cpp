@@ -81,7 +81,7 @@ int16_t IEncCoord_MGRS2LL(void* handle, const char* mgrs, double* lon, double* l
     CATCH
 }
 
-/* zone, hemisphere, the south-west corner of the square named (whole metres) and the 100 km block letters */
+/* zone, hemisphere, the south-west corner of the square named within its 100 km block (whole metres) and the block letters */
 int16_t IEncCoord_MgrsDecode(void* handle, const char* mgrs, int32_t* zone, int16_t* f_northp, int64_t* easting, int64_t* northing, uint8_t* block_e, uint8_t* block_n) {
     (void)handle;
     TRY
@@ -93,7 +93,7 @@ int16_t IEncCoord_MgrsDecode(void* handle, const char* mgrs, int32_t* zone, int1
         ++i;                                                            /* latitude band / UPS letter */
         bool block = prec >= 0 && i + 1 < s.size();
         *zone = z; *f_northp = north ? 1 : 0;
-        *easting = (int64_t)std::floor(x); *northing = (int64_t)std::floor(y);
+        *easting = (int64_t)std::floor(x) % 100000; *northing = (int64_t)std::floor(y) % 100000;
         *block_e = block ? (uint8_t)std::toupper((unsigned char)s[i]) : 0;
         *block_n = block ? (uint8_t)std::toupper((unsigned char)s[i + 1]) : 0;
         return 1;

@@ -90,6 +90,31 @@ public static class EncCoord
     public static bool MGRS2LL(string mgrs, out double longitude, out double latitude)
         => NativeEncCoord.MGRS2LL(mgrs, out longitude, out latitude);
 
+    /// <summary>
+    /// UTM 座標を MGRS 文字列に変換する
+    /// </summary>
+    /// <param name="zone">UTM 帯域番号（1～60）</param>
+    /// <param name="isNorthern">北半球なら true、南半球なら false</param>
+    /// <param name="easting">東距（m）</param>
+    /// <param name="northing">北距（m）</param>
+    /// <param name="precision">座標桁数指定（0～5）</param>
+    /// <param name="mgrs">MGRS 文字列</param>
+    /// <returns>変換に成功すれば true、失敗すれば false</returns>
+    public static bool UTM2MGRS(int zone, bool isNorthern, double easting, double northing, int precision, out string mgrs)
+        => NativeEncCoord.UTM2MGRS(zone, isNorthern, easting, northing, precision, out mgrs);
+
+    /// <summary>
+    /// MGRS 文字列を UTM 座標に変換する
+    /// </summary>
+    /// <param name="mgrs">MGRS 文字列</param>
+    /// <param name="zone">UTM 帯域番号（1～60）</param>
+    /// <param name="isNorthern">北半球なら true、南半球なら false</param>
+    /// <param name="easting">東距（m）</param>
+    /// <param name="northing">北距（m）</param>
+    /// <returns>変換に成功すれば true、失敗すれば false</returns>
+    public static bool MGRS2UTM(string mgrs, out int zone, out bool isNorthern, out double easting, out double northing)
+        => NativeEncCoord.MGRS2UTM(mgrs, out zone, out isNorthern, out easting, out northing);
+
     // ============================================================
     // GARS（地球基準往復システム）
     // ============================================================
