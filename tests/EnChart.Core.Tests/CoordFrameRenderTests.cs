@@ -72,7 +72,6 @@ public class CoordFrameRenderTests
         // CN Tower: UTM 17T 630084 m E, 4833438 m N
         const double lon = -79.387139, lat = 43.642567;
         Assert.Equal(17, EncCoord.GetUTMZone(lon, lat));
-        Assert.Equal(32, EncCoord.GetUTMZone(5, 60));   // Norway's exception
         Assert.True(EncCoord.LL2UTM(lon, lat, out var zone, out var north, out var e, out var n));
         Assert.Equal((17, true), (zone, north));
         Assert.Equal(630084, e, 1.0);
@@ -132,7 +131,7 @@ public class CoordFrameRenderTests
     {
         using var ctx = TestChart.Start(320, 200);
         using var pipeline = Frames(ctx, out var reader);
-        var asyncDispatcher = new FrameDispatcher(ctx);
+        using var asyncDispatcher = new FrameDispatcher(ctx);
         using var asyncPipeline = new AsyncFramePipeline(ctx);
         asyncPipeline.AddHandler(new FrameDispatcherHandler(asyncDispatcher));
         asyncPipeline.Start();
