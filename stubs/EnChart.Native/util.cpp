@@ -220,7 +220,7 @@ int16_t IEncUtil_SelectMove(EnChartH chart, int32_t x, int32_t y) {
     return 1;
 }
 
-/* ilayer NULL (as ChartContext.SelectEnd passes it) means every layer of the chart */
+/* ilayer NULL (ChartContext.SelectEnd without a layer) means every layer of the chart */
 int16_t IEncUtil_SelectEnd(EnChartH chart, EncLayerH ilayer, int16_t type, int16_t f_find) {
     LOCK;
     CHECK_HANDLE(chart, Kind::Chart, -1);

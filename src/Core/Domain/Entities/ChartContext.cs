@@ -358,7 +358,8 @@ public class ChartContext : IChartContext, IDisposable, IChartContext_Internal, 
     public bool SelectBegin(int x, int y, EncPaint color)
     {
         ThrowIfDisposed();
-        return NativeEncUtil.SelectBegin(_wrapper.GetHandle(), x, y, IntPtr.Zero);
+        using var colorHandle = color.CreateHandle();
+        return NativeEncUtil.SelectBegin(_wrapper.GetHandle(), x, y, colorHandle.Pointer);
     }
 
     public bool SelectMove(int x, int y)
@@ -370,7 +371,7 @@ public class ChartContext : IChartContext, IDisposable, IChartContext_Internal, 
     public short SelectEnd(IChartLayer? layer = null, short objType = 0, bool isFind = false)
     {
         ThrowIfDisposed();
-        return NativeEncUtil.SelectEnd(_wrapper.GetHandle(), IntPtr.Zero, objType, isFind);
+        return NativeEncUtil.SelectEnd(_wrapper.GetHandle(), (layer as EncLayer)?.GetHandle()?.DangerousGetHandle() ?? IntPtr.Zero, objType, isFind);
     }
 
     public bool CalBegin(int x, int y, EncPaint color, UnitType unit, short textSize, string textColor, CalcType calcType, bool showRect)
