@@ -1,4 +1,5 @@
 using EnChart.Core.Application;
+using EnChart.Core.Application.Commands;
 using EnChart.Core.Application.Commands.Layer.Common;
 using EnChart.Core.Application.Commands.Layer.Object;
 using EnChart.Core.Application.Commands.Layer.Selection;
@@ -39,6 +40,11 @@ public class SelectionEditorTests
 
     private static uint[] Selected(ChartContext ctx, uint layer = 1) => new GetSelectIds { LayerId = layer }.ExecuteWithResult(ctx);
 
+    private static void Fails(ChartContext ctx, params CommandBase[] commands)
+    {
+        foreach (var command in commands) Assert.Throws<InvalidOperationException>(() => command.Execute(ctx));
+    }
+
     private static uint Count(ChartContext ctx) => new GetObjectCount { LayerId = 1 }.ExecuteWithResult(ctx);
 
     private static (int, int)[] Pixels(ChartContext ctx, uint id) =>
@@ -74,14 +80,15 @@ public class SelectionEditorTests
         new FindByPoint { LayerId = 1, Point = P(350, 303) }.Execute(ctx);
         new FindByRect { LayerId = 1, Rect = new ScreenRect(0, 0, 200, 200) }.Execute(ctx);
 
-        Assert.Throws<InvalidOperationException>(() => new FindById { LayerId = 1, Id = 9 }.Execute(ctx));
-        Assert.Throws<InvalidOperationException>(() => new FindByPoint { LayerId = 1, Point = P(100, 400) }.Execute(ctx));
-        Assert.Throws<InvalidOperationException>(() => new FindByPoint { LayerId = 1, Point = P(100, 100), ObjectFilter = ObjType.Line }.Execute(ctx));
-        Assert.Throws<InvalidOperationException>(() => new FindByRect { LayerId = 1, Rect = new ScreenRect(0, 300, 50, 450) }.Execute(ctx));
-        Assert.Throws<InvalidOperationException>(() => new SelectById { LayerId = 1, Id = 9 }.Execute(ctx));
-        Assert.Throws<InvalidOperationException>(() => new SelectByPoint { LayerId = 1, Point = P(100, 400) }.Execute(ctx));
-        Assert.Throws<InvalidOperationException>(() => new SelectByRect { LayerId = 1, Rect = new ScreenRect(0, 300, 50, 450) }.Execute(ctx));
-        Assert.Throws<InvalidOperationException>(() => new Unselect { LayerId = 1, Id = 9 }.Execute(ctx));
+        Fails(ctx,
+            new FindById { LayerId = 1, Id = 9 },
+            new FindByPoint { LayerId = 1, Point = P(100, 400) },
+            new FindByPoint { LayerId = 1, Point = P(100, 100), ObjectFilter = ObjType.Line },
+            new FindByRect { LayerId = 1, Rect = new ScreenRect(0, 300, 50, 450) },
+            new SelectById { LayerId = 1, Id = 9 },
+            new SelectByPoint { LayerId = 1, Point = P(100, 400) },
+            new SelectByRect { LayerId = 1, Rect = new ScreenRect(0, 300, 50, 450) },
+            new Unselect { LayerId = 1, Id = 9 });
         Assert.Empty(Selected(ctx));
     }
 
@@ -149,10 +156,11 @@ public class SelectionEditorTests
     public async Task Editor_commands_need_an_editor_a_picked_vertex_and_an_object_to_edit()
     {
         using var ctx = await WithObjects();
-        Assert.Throws<InvalidOperationException>(() => new Ed.Move { LayerId = 1, Point = P(1, 1) }.Execute(ctx));
-        Assert.Throws<InvalidOperationException>(() => new Ed.Select { LayerId = 1, Point = P(1, 1) }.Execute(ctx));
-        Assert.Throws<InvalidOperationException>(() => new Ed.InsertPoint { LayerId = 1, Point = P(1, 1) }.Execute(ctx));
-        Assert.Throws<InvalidOperationException>(() => new Ed.Remove { LayerId = 1 }.Execute(ctx));
+        Fails(ctx,
+            new Ed.Move { LayerId = 1, Point = P(1, 1) },
+            new Ed.Select { LayerId = 1, Point = P(1, 1) },
+            new Ed.InsertPoint { LayerId = 1, Point = P(1, 1) },
+            new Ed.Remove { LayerId = 1 });
         new Ed.AddPoint { LayerId = 1, Point = P(1, 1) }.Execute(ctx);
         new Ed.RemovePoint { LayerId = 1 }.Execute(ctx);
         new Ed.End { LayerId = 1 }.Execute(ctx);
@@ -163,8 +171,9 @@ public class SelectionEditorTests
         Assert.Null(ctx.GetEditor(5));
 
         new Ed.BeginEdit { LayerId = 1, ObjectId = 2, Point = P(200, 100) }.Execute(ctx);
-        Assert.Throws<InvalidOperationException>(() => new Ed.InsertPoint { LayerId = 1, Point = P(350, 330) }.Execute(ctx));
-        Assert.Throws<InvalidOperationException>(() => new Ed.Select { LayerId = 1, Point = P(350, 300) }.Execute(ctx));
+        Fails(ctx,
+            new Ed.InsertPoint { LayerId = 1, Point = P(350, 330) },
+            new Ed.Select { LayerId = 1, Point = P(350, 300) });
         new Ed.End { LayerId = 1 }.Execute(ctx);
         Assert.Equal([(300, 300), (400, 300)], Pixels(ctx, 2));
         Assert.Equal(3u, Count(ctx));
@@ -174,17 +183,18 @@ public class SelectionEditorTests
     public void A_measurement_runs_begin_to_end_for_each_calc_type_and_is_removed_once()
     {
         using var ctx = TestChart.Start();
-        Assert.Throws<InvalidOperationException>(() => new Measure.End().Execute(ctx));
+        Fails(ctx, new Measure.End());
         foreach (var type in Enum.GetValues<CalcType>())
         {
             new Measure.Begin { Point = P(10, 10), CalcType = type, ShowRect = type == CalcType.RectArea }.Execute(ctx);
             new Measure.AddLoc { Point = P(100, 10) }.Execute(ctx);
             new Measure.Move { Point = P(100, 100) }.Execute(ctx);
             new Measure.End().Execute(ctx);
-            Assert.Throws<InvalidOperationException>(() => new Measure.AddLoc { Point = P(50, 50) }.Execute(ctx));
-            Assert.Throws<InvalidOperationException>(() => new Measure.End().Execute(ctx));
+            Fails(ctx,
+                new Measure.AddLoc { Point = P(50, 50) },
+                new Measure.End());
             new Measure.Remove().Execute(ctx);
-            Assert.Throws<InvalidOperationException>(() => new Measure.Remove().Execute(ctx));
+            Fails(ctx, new Measure.Remove());
         }
     }
 }
