@@ -283,8 +283,8 @@ ENC_API int16_t IEncSettings_TextGroup(EncSettingsH handle, const char* groupNam
 }
 ENC_API int16_t IEncSettings_SetMoveCenter(EncSettingsH handle, int32_t x, int32_t y) {
     LOCK; CHECK_HANDLE(handle, Kind::Settings, -1); Settings* s = S(handle);
-    double lon, lat;
-    XY2LL(*s, x, y, lon, lat);
+    double lon, lat;   /* (x, y) from the window centre, x east, y north */
+    XY2LL(*s, s->width / 2.0 + x, s->height / 2.0 - y, lon, lat);
     s->lon = lon; s->lat = lat;
     return 1;
 }
