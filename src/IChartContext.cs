@@ -193,6 +193,16 @@ public interface IChartContext : IDisposable
 	bool ZoomOut(short flag);
 
 	/// <summary>
+	/// Zoom in at a screen point with flag
+	/// </summary>
+	bool ZoomInAt(int x, int y, short flag);
+
+	/// <summary>
+	/// Zoom out at a screen point with flag
+	/// </summary>
+	bool ZoomOutAt(int x, int y, short flag);
+
+	/// <summary>
 	/// Begin selector
 	/// </summary>
 	bool SelectBegin(int x, int y, Domain.ValueObjects.EncPaint color);

@@ -62,8 +62,10 @@ public class ViewportSettingsTests
 
         await Run(ctx, new Zoom { IsZoomIn = true });
         Assert.Equal(5000, Scale(ctx));
-        await Run(ctx, new ZoomAt { Center = new ScreenPoint(10, 10), Delta = -240 });
+        Assert.True(ctx.XY2LL(10, 20, out var atLon, out var atLat));
+        await Run(ctx, new ZoomAt { Center = new ScreenPoint(10, 20), Delta = -240 });
         Assert.Equal(20000, Scale(ctx));
+        AssertAt(ctx, atLon, atLat, 10, 20);
 
         Assert.True(ctx.XY2LL(100, 100, out var gripLon, out var gripLat));
         await Run(ctx, new Drag.Begin { Point = new ScreenPoint(100, 100) });
@@ -102,8 +104,8 @@ public class ViewportSettingsTests
             new SetScaleBar { Position = ScreenPosition.LeftTop, Color = "#FFAABBCC", Margin = 5, ShowNauticalMiles = true, Lineup = false },
             new SetCompass { Radius = 40, Position = ScreenPosition.RightBottom, Show = true });
         frames = 0;
-        await Run(ctx, new ApplySettings());
-        Assert.True(frames >= 1);
+        new ApplySettings().Execute(ctx);
+        Assert.Equal(1, frames);
 
         var s = ctx.Settings;
         Assert.Equal(0.5f, s.GetBrightness());
@@ -135,7 +137,6 @@ public class ViewportSettingsTests
         new AddObject { LayerId = 9, ObjectData = new EncCircle(new LatLng(35, 129), 2, UnitType.NM) { ID = 5 } }.Execute(ctx);
         Assert.True(layer.SelectObjectById(5));
 
-        PInvokeHelper.ClearNativeError();
         await Run(ctx, new SetImageFolder { Folder = folder }, new LoadSymbol { SymbolFile = file }, new AddLinePattern { Intervals = [4, 2] },
             new AddFillPattern { FileName = file }, new SetSelectColor { Color = "#FFFF0000", Width = 3 }, new SelectAllClear());
         Assert.Equal(folder, new GetImageFolder().ExecuteWithResult(ctx));
@@ -143,7 +144,10 @@ public class ViewportSettingsTests
         Assert.True(ctx.LoadSymbol(file));
 
         var missing = Path.Combine(folder, "missing.dat");
-        foreach (var (cmd, func) in new (CommandBase, string)[] { (new LoadSymbol { SymbolFile = missing }, "IEncLayerMgr_LoadSymbol"), (new AddFillPattern { FileName = missing }, "IEncLayerMgr_AddFillPattern"), (new SetImageFolder { Folder = missing }, "IEncLayerMgr_SetImageFolder") })
+        PInvokeHelper.ClearNativeError();
+        (CommandBase, string)[] failing = [(new LoadSymbol { SymbolFile = missing }, "IEncLayerMgr_LoadSymbol"),
+            (new AddFillPattern { FileName = missing }, "IEncLayerMgr_AddFillPattern"), (new SetImageFolder { Folder = missing }, "IEncLayerMgr_SetImageFolder")];
+        foreach (var (cmd, func) in failing)
         {
             cmd.Execute(ctx);
             Assert.Equal(func, PInvokeHelper.GetLastNativeError()?.FuncName);
@@ -154,5 +158,47 @@ public class ViewportSettingsTests
         Assert.True(layer.SelectObjectById(5));
         new SelectAllClear { Delete = true }.Execute(ctx);
         Assert.Equal(0u, layer.GetObjectCount());
+    }
+
+    [Fact]
+    public async Task Partial_settings_updates_keep_the_fields_not_given()
+    {
+        using var ctx = TestChart.Start();
+        await Run(ctx,
+            new SetColors { BackgroundColor = "#FF010203", LandColor = "#FF040506", CoastLineColor = "#FF070809" },
+            new SetContours { SafetyDepth = 12, ShallowDepth = 4, DeepDepth = 40 },
+            new SetScaleBar { Position = ScreenPosition.RightTop, Color = "#FF111111", Margin = 6, ShowNauticalMiles = true, Lineup = true },
+            new SetHeadupDisplay { Show = true, UseHeading = false });
+        await Run(ctx, new SetColors { LandColor = "#FFAAAAAA" }, new SetContours { ShallowDepth = 3 }, new SetScaleBar { Margin = 9 }, new SetHeadupDisplay { Show = false });
+
+        var s = ctx.Settings;
+        Assert.Equal(("#FF010203", "#FFAAAAAA", "#FF070809"), (s.Colors.BackgroundColor, s.Colors.LandColor, s.Colors.CoastLineColor));
+        Assert.Equal((12f, 3f, 40f), (s.GetSafetyContour(), s.GetShallowContour(), s.GetDeepContour()));
+        Assert.Equal((ScreenPosition.RightTop, "#FF111111", 9f, true, true), s.GetScaleBar());
+        Assert.False(s.GetHeadupDisplay(out var heading) || heading);
+    }
+
+    [Fact]
+    public async Task SetScaleAdvanced_takes_the_first_mode_given()
+    {
+        using var ctx = TestChart.Start(640, 480);
+        var radius = new ScaleByRadiusParams { Center = new LatLng(10, 20), Radius = 1, Unit = UnitType.NM, MoveCenter = true };
+        await Run(ctx, new SetScaleAdvanced { ScaleByRadius = radius, ScaleInMeters = 2.8 });
+        Assert.Equal((20, 10), Center(ctx));
+        Assert.Equal(1852 / 240.0 / 0.00028, Scale(ctx), 1e-6);
+
+        await Run(ctx, new SetScaleAdvanced { ScaleByRadius = radius with { Center = new LatLng(0, 0), Radius = 240, Unit = null, MoveCenter = null } });
+        Assert.Equal((20, 10), Center(ctx));
+        Assert.Equal(1 / 0.00028, Scale(ctx), 1e-6);
+
+        await Run(ctx, new SetScaleAdvanced { ScaleByBounds = new ScaleByBoundsParams { Bounds = new LatLngBounds(1, 2, 2, 1), Width = 100, Height = 100, MoveCenter = true }, ScaleByWindowWidth = 1 });
+        Assert.Equal((1.5, 1.5), Center(ctx));
+        Assert.InRange(Scale(ctx) * 0.00028 * 100, 110_000, 112_000);
+
+        await Run(ctx, new SetScaleAdvanced { ScaleInMeters = 2.8, ScaleByWindowWidth = 1 });
+        Assert.Equal(10000, Scale(ctx), 1e-6);
+        await Run(ctx, new SetScaleAdvanced { ScaleByWindowWidth = 6400 });
+        Assert.Equal(6400 / 640 / 0.00028, Scale(ctx), 1e-6);
+        Assert.Equal((1.5, 1.5), Center(ctx));
     }
 }

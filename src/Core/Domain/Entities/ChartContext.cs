@@ -355,6 +355,20 @@ public class ChartContext : IChartContext, IDisposable, IChartContext_Internal, 
         return true;
     }
 
+    public bool ZoomInAt(int x, int y, short flag)
+    {
+        ThrowIfDisposed();
+        _wrapper.ZoomInAt(x, y, flag != 0);
+        return true;
+    }
+
+    public bool ZoomOutAt(int x, int y, short flag)
+    {
+        ThrowIfDisposed();
+        _wrapper.ZoomOutAt(x, y, flag != 0);
+        return true;
+    }
+
     public bool SelectBegin(int x, int y, EncPaint color)
     {
         ThrowIfDisposed();

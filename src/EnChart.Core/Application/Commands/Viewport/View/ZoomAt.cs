@@ -22,11 +22,11 @@ public record ZoomAt : CommandBase, IPriorityCommand, IAutoUpdateCommand
         {
             if (this.Delta > 0)
             {
-                context.ZoomIn(1);
+                context.ZoomInAt(this.Center.X, this.Center.Y, 1);
             }
             else
             {
-                context.ZoomOut(1);
+                context.ZoomOutAt(this.Center.X, this.Center.Y, 1);
             }
         }
     }
