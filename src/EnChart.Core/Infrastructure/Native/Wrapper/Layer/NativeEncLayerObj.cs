@@ -47,7 +47,7 @@ namespace EnChart.Core.Infrastructure.Native.Wrapper.Layer
         private static extern short IEncLayerObj_GetTopo(
             LayerHandle layer,
             uint id,
-            PointD[] points,
+            [Out] PointD[] points,
             uint count);
 
         #endregion

@@ -28,13 +28,13 @@ public record GetColor : GetCommandBase
         if (layer == null)
             return null;
 
-        if (layer.GetObjectColor(Id, out uint colorRgb, out string? vectorImage, out float distance, out string? distanceUnit))
+        if (layer.GetObjectColor(Id, out uint flags, out string? lineColor, out float lineWidth, out string? fillColor))
             return new
             {
-                colorRgb,
-                vectorImage,
-                distance,
-                distanceUnit
+                flags,
+                lineColor,
+                lineWidth,
+                fillColor
             };
 
         return null;

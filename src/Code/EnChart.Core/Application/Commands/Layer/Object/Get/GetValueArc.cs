@@ -27,7 +27,7 @@ public record GetValueArc : GetCommandBase
         if (layer == null)
             return null;
 
-        if (layer.GetObjectValueArc(Id, out double p0Latitude, out double p0Longitude, out float a, out float b, out float angle, out float startAngle, out float sweepAngle))
+        if (layer.GetObjectValueArc(Id, out double p0Longitude, out double p0Latitude, out float a, out float b, out float startAngle, out float sweepAngle, out float angle))
             return new
             {
                 p0Latitude,

@@ -27,7 +27,7 @@ public record GetValueDonut : GetCommandBase
         if (layer == null)
             return null;
 
-        if (layer.GetObjectValueDonut(Id, out double p0Latitude, out double p0Longitude, out float innerA, out float outerA, out float innerB, out float outerB))
+        if (layer.GetObjectValueDonut(Id, out double p0Longitude, out double p0Latitude, out float innerA, out float outerA, out float innerB, out float outerB))
             return new
             {
                 p0Latitude,

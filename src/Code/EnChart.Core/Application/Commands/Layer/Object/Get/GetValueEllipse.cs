@@ -27,7 +27,7 @@ public record GetValueEllipse : GetCommandBase
         if (layer == null)
             return null;
 
-        if (layer.GetObjectValueEllipse(Id, out double p0Latitude, out double p0Longitude, out float a, out float b, out float angle))
+        if (layer.GetObjectValueEllipse(Id, out double p0Longitude, out double p0Latitude, out float a, out float b, out float angle))
             return new
             {
                 p0Latitude,
