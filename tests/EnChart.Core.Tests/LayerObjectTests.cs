@@ -123,7 +123,7 @@ public class LayerObjectTests
             new EncEllipse(129.5, 35.25, 300, 200, 15) { ID = 1, Paint = new EncPaint { LineColor = "#FF112233", LineWidth = 2, IsFill = true, FillColor = "#80445566" } },
             new EncArc(129.5, 35.25, 300, 200, 30, 90, 15) { ID = 2 },
             new EncDonut(129.5, 35.25, 100, 400) { ID = 3 },
-            new EncPolyline([new(35, 129), new(35.5, 129.5), new(36, 130)]) { ID = 4 });
+            new EncPolyline([129, 129.5, 130], [35, 35.5, 36]) { ID = 4 });
 
         var color = new GetColor { LayerId = 1, Id = 1 }.ExecuteWithResult(ctx);
         Assert.Equal(("#FF112233", 2f, "#80445566"), (R<string>(color, "lineColor"), R<float>(color, "lineWidth"), R<string>(color, "fillColor")));

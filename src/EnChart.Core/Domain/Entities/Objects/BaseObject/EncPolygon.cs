@@ -56,7 +56,7 @@ public record EncPolygon : EncObject
         Points = new LatLng[lons.Length];
         for (int i = 0; i < lons.Length; i++)
         {
-            Points[i] = new LatLng(lons[i], lats[i]);
+            Points[i] = new LatLng(lats[i], lons[i]);
         }
     }
     
