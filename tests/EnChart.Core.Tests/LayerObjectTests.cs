@@ -91,21 +91,21 @@ public class LayerObjectTests
             (new EncStream([1, 2, 3, 4], 1, 1, 129, 35) { ID = 19 }, ObjType.Stream),
             (new EncPath { ID = 20, Edges = pts }, ObjType.Polyline),
             (new EncPairingLine { ID = 21, Target1 = 1, Target2 = 2 }, ObjType.Line),
-            (new EncBearingSector(90, 1, 100, 0, 90) { ID = 22, Owner = 1 }, ObjType.Sector),
-            (new EncBearingEllipse(90, 1, 100, 50) { ID = 23, Owner = 1 }, ObjType.Ellipse),
-            (new EncBearingDonut(90, 1, 100, 50) { ID = 24, Owner = 1 }, ObjType.Donus),
-            (new EncBearingArc(90, 1, 100, 50, 0, 90) { ID = 25, Owner = 1 }, ObjType.Arc),
-            (new EncBearingRectangle { ID = 26, Owner = 1 }, ObjType.Rect),
-            (new EncBearingText(90, 1, "text") { ID = 27, Owner = 1 }, ObjType.Text),
-            (new EncBearingImage("image.png", 90, 1) { ID = 28, Owner = 1 }, ObjType.Image),
-            (new EncBearingPoint(90, 1) { ID = 29, Owner = 1 }, ObjType.Point),
-            (new EncBearingLine(0, 1, 90, 1) { ID = 30, Owner = 1 }, ObjType.Line),
-            (new EncBearingPolygon(bds) { ID = 31, Owner = 1 }, ObjType.Polygon),
-            (new EncBearingPolyline(bds) { ID = 32, Owner = 1 }, ObjType.Polyline),
-            (new EncBearingSymbol { ID = 33, Owner = 1, Symbol = "SYMBOL", Bearing = 90 }, ObjType.BearingSymbol),
+            (new EncBearingSector(90, 1, 100, 0, 90) { ID = 22 }, ObjType.Sector),
+            (new EncBearingEllipse(90, 1, 100, 50) { ID = 23 }, ObjType.Ellipse),
+            (new EncBearingDonut(90, 1, 100, 50) { ID = 24 }, ObjType.Donus),
+            (new EncBearingArc(90, 1, 100, 50, 0, 90) { ID = 25 }, ObjType.Arc),
+            (new EncBearingRectangle { ID = 26 }, ObjType.Rect),
+            (new EncBearingText(90, 1, "text") { ID = 27 }, ObjType.Text),
+            (new EncBearingImage("image.png", 90, 1) { ID = 28 }, ObjType.Image),
+            (new EncBearingPoint(90, 1) { ID = 29 }, ObjType.Point),
+            (new EncBearingLine(0, 1, 90, 1) { ID = 30 }, ObjType.Line),
+            (new EncBearingPolygon(bds) { ID = 31 }, ObjType.Polygon),
+            (new EncBearingPolyline(bds) { ID = 32 }, ObjType.Polyline),
+            (new EncBearingSymbol { ID = 33, Symbol = "SYMBOL", Bearing = 90 }, ObjType.BearingSymbol),
             (new EncBearingTrack(129, 35) { ID = 34, Bearing = 90 }, ObjType.BearingTrack),
-            (new EncOffsetLine { ID = 35, Owner = 1, EndX = 1 }, ObjType.Line),
-            (new EncOffsetText("text", 1, 1) { ID = 36, Owner = 1 }, ObjType.Text),
+            (new EncOffsetLine { ID = 35, EndX = 1 }, ObjType.Line),
+            (new EncOffsetText("text", 1, 1) { ID = 36 }, ObjType.Text),
         ];
 
         await Add(ctx, kinds.Select(k => k.Obj).ToArray());
@@ -209,7 +209,7 @@ public class LayerObjectTests
 
         new RemoveObject { LayerId = 1, ObjectId = 99 }.Execute(ctx);
         Assert.Equal("IEncLayer_RemoveObject", PInvokeHelper.GetLastNativeError()!.FuncName);
-        await Run(ctx, new RemoveObjectsBatch { LayerId = 1, ObjectIds = [98] }, new RemoveObject { LayerId = 2, ObjectId = 1 });
+        new RemoveObject { LayerId = 2, ObjectId = 1 }.Execute(ctx);
         Assert.Equal([1u], Ids(ctx));
         Assert.Null(new GetValueEllipse { LayerId = 1, Id = 99 }.ExecuteWithResult(ctx));
         Assert.Equal(ObjType.None, R<ObjType>(new GetObjectType { LayerId = 1, Id = 99 }.ExecuteWithResult(ctx), "objectType"));
