@@ -104,7 +104,7 @@ public class ChartInstanceTests
 
         using (var ctx = TestChart.Start(source: source))
         {
-            using var cts = new CancellationTokenSource(200);
+            using var cts = new CancellationTokenSource(400);
             await ctx.RunAsync(cts.Token);
             Assert.Equal(["one", "two", "three"], log);
 

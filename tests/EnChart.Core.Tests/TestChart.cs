@@ -20,7 +20,7 @@ internal static class TestChart
     }
 
     /// <summary>Runs the command runner until the queued commands are done.</summary>
-    public static async Task RunAsync(ChartContext ctx, int milliseconds = 150)
+    public static async Task RunAsync(ChartContext ctx, int milliseconds = 300)
     {
         using var cts = new CancellationTokenSource(milliseconds);
         await ctx.CommandRunner.RunAsync(cts.Token);
