@@ -14,11 +14,6 @@ std::set<std::string*> images;   /* made by IEnChart_LoadImageFile */
 
 Chart* C(void* h) { return static_cast<Chart*>(h); }
 
-bool Readable(const std::string& path) {
-    std::ifstream f(path);
-    return f.is_open() && !std::filesystem::is_directory(path);
-}
-
 /* ---- frame ---- */
 void Plot(std::vector<uint8_t>& buf, int32_t w, int32_t h, double x, double y, uint32_t col) {
     if (!(x >= -0.5 && x < w - 0.5 && y >= -0.5 && y < h - 0.5)) return;
@@ -145,6 +140,11 @@ Pts Arc(float x, float y, float rx, float ry, float rot, float start, float swee
 }
 
 void RenderFrame(Chart* c) { Frame(c, 0, 0); }
+
+bool Readable(const std::string& path) {
+    std::ifstream f(path);
+    return f.is_open() && !std::filesystem::is_directory(path);
+}
 
 extern "C" {
 ENC_API EnChartH IEnChart_Create(const char* cfgfile, uint32_t width, uint32_t height, uint32_t bcolor, uint32_t max_w, uint32_t max_h) {

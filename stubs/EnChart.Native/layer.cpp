@@ -39,11 +39,27 @@ bool Layer::Remove(uint32_t id) {
 }
 
 /* ---- helpers ---- */
-static Obj* Need(Layer* l, uint32_t id, const char* func) {
+Obj* Need(Layer* l, uint32_t id, const char* func) {
     Obj* o = l->Find(id);
     if (!o) SetError(func, 3, "no object with id " + std::to_string(id));
     return o;
 }
+Layer* MakeLayer(uint32_t id, int16_t fShow, int16_t type) {
+    LOCK;
+    Layer* l = new Layer;
+    l->id = id;
+    l->type = type;
+    l->show = fShow != 0;
+    Register(l, Kind::Layer);
+    return l;
+}
+
+void DropLayer(Layer* l) {   /* safe for a layer still in a manager */
+    if (l->mgr) l->mgr->layers.erase(std::remove(l->mgr->layers.begin(), l->mgr->layers.end(), l), l->mgr->layers.end());
+    Unregister(l);
+    delete l;
+}
+
 static Obj* Get(Layer* l, uint64_t id) { return id >= NO_ID ? nullptr : l->Find((uint32_t)id); }
 static int16_t Status(Obj* o) { return !o ? -1 : o->show ? 1 : 0; }
 
@@ -119,23 +135,12 @@ static bool LabelMatch(const Obj& c, int32_t order, int32_t index) {
 static std::string PeriodKey(uint32_t id) { return "period." + std::to_string(id); }
 
 /* ---- exports ---- */
-EncLayerH IEncLayer_Create(uint32_t id, int16_t f_show) {
-    LOCK;
-    Layer* l = new Layer;
-    l->id = id;
-    l->type = 9;
-    l->show = f_show != 0;
-    Register(l, Kind::Layer);
-    return l;
-}
+EncLayerH IEncLayer_Create(uint32_t id, int16_t f_show) { return MakeLayer(id, f_show, 9); }
 
 void IEncLayer_Destroy(EncLayerH handle) {
     LOCK;
     CHECK_HANDLE(handle, Kind::Layer, );
-    Layer* l = LAYER(handle);
-    if (l->mgr) l->mgr->layers.erase(std::remove(l->mgr->layers.begin(), l->mgr->layers.end(), l), l->mgr->layers.end());
-    Unregister(l);
-    delete l;
+    DropLayer(LAYER(handle));
 }
 
 uint64_t IEncLayer_ID(EncLayerH handle) { LOCK; CHECK_HANDLE(handle, Kind::Layer, NO_ID); return LAYER(handle)->id; }

@@ -23,16 +23,6 @@ int16_t Append(LayerMgr* m, Layer* l, const char* func) {
     return 1;
 }
 
-void Drop(LayerMgr* m, Layer* l) {   /* out of the list; the manager owned it, so it goes */
-    m->layers.erase(std::remove(m->layers.begin(), m->layers.end(), l), m->layers.end());
-    Unregister(l);
-    delete l;
-}
-
-bool Readable(const std::string& path) {
-    std::ifstream f(path);
-    return f.is_open() && !std::filesystem::is_directory(path);
-}
 }
 
 extern "C" {
@@ -82,7 +72,7 @@ ENC_API int16_t IEncLayerMgr_RemoveLayer(EncLayerMgrH handle, uint32_t id) {
     CHECK_HANDLE(handle, Kind::LayerMgr, -1);
     Layer* l = Find(M(handle), id);
     if (!l) { SetError(__func__, 3, "layer not found"); return 0; }
-    Drop(M(handle), l);
+    DropLayer(l);
     return 1;
 }
 
@@ -91,7 +81,7 @@ ENC_API int16_t IEncLayerMgr_RemoveLayerByHandle(EncLayerMgrH handle, EncLayerH 
     CHECK_HANDLE(handle, Kind::LayerMgr, -1);
     CHECK_HANDLE(layer, Kind::Layer, -1);
     if (LAYER(layer)->mgr != M(handle)) { SetError(__func__, 3, "layer not in this layer manager"); return 0; }
-    Drop(M(handle), LAYER(layer));
+    DropLayer(LAYER(layer));
     return 1;
 }
 

@@ -6,11 +6,6 @@
 #include <initializer_list>
 
 /* ---- helpers ---- */
-static Obj* Need(Layer* l, uint32_t id, const char* func) {
-    Obj* o = l->Find(id);
-    if (!o) SetError(func, 3, "no object with id " + std::to_string(id));
-    return o;
-}
 static EncObjH Bad(const char* func, const char* msg) { SetError(func, 2, msg); return nullptr; }
 static EncObjH Reg(Obj* o) { Register(o, Kind::Obj); return o; }
 

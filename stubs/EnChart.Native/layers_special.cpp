@@ -1,29 +1,8 @@
 /* Part of the plain stand-in for the maker's native chart engine EnChart.Native: overlay, ownship, symbol and shape layers. */
 #include "stand_in.h"
 #include <algorithm>
-#include <cstdio>
 
 namespace {
-
-Layer* MakeLayer(uint32_t id, int16_t fShow, int16_t type) {
-    LOCK;
-    Layer* l = new Layer;
-    l->id = id;
-    l->type = type;
-    l->show = fShow != 0;
-    Register(l, Kind::Layer);
-    return l;
-}
-
-/* like IEncLayer_Destroy: out of its manager, unregistered, deleted */
-void DropLayer(Layer* l) {
-    if (l->mgr) {
-        auto& v = l->mgr->layers;
-        v.erase(std::remove(v.begin(), v.end(), l), v.end());
-    }
-    Unregister(l);
-    delete l;
-}
 
 Obj* NewObj(int16_t type, uint32_t id, const ColorInfo* oc, int16_t fShow) {
     Obj* o = new Obj;
@@ -51,12 +30,6 @@ void Centre(Layer* l, bool fOwnship, double& lon, double& lat) {
             if (L->type == 3 && look(L)) return;
 }
 
-Obj* ObjOf(Layer* l, uint32_t id, const char* func) {
-    Obj* o = l->Find(id);
-    if (!o) SetError(func, 3, "no object with id " + std::to_string(id));
-    return o;
-}
-
 void PutColor(std::map<std::string, double>& v, const std::string& p, const ColorInfo* oc) {
     ColorInfo c = ColorOf(oc);
     v[p + "Flags"] = c.flags;
@@ -66,13 +39,6 @@ void PutColor(std::map<std::string, double>& v, const std::string& p, const Colo
 }
 
 std::string Key(const char* name, int n) { return std::string(name) + "." + std::to_string(n); }
-
-bool Readable(const std::string& file) {
-    std::FILE* f = std::fopen(file.c_str(), "rb");
-    if (!f) return false;
-    std::fclose(f);
-    return true;
-}
 
 } // namespace
 
@@ -174,7 +140,7 @@ uint32_t IEncOverlayLayer_AddRangeSectorEx(EncLayerH handle, double lon, double 
 int16_t IEncOverlayLayer_SetGridExtStyle(EncLayerH handle, uint32_t id, int16_t coord, int16_t fFractional, int16_t fZone, int16_t precision, int16_t fBlock, int16_t fGradation, int16_t gCnt, int16_t gSz) {
     LOCK;
     CHECK_HANDLE(handle, Kind::Layer, 0);
-    Obj* o = ObjOf(LAYER(handle), id, __func__);
+    Obj* o = Need(LAYER(handle), id, __func__);
     if (!o) return 0;
     o->values["Coord"] = coord;
     o->values["Fractional"] = fFractional;
@@ -190,7 +156,7 @@ int16_t IEncOverlayLayer_SetGridExtStyle(EncLayerH handle, uint32_t id, int16_t 
 int16_t IEncOverlayLayer_SetRangeCircleExtStyle(EncLayerH handle, uint32_t id, float start, float sweep, int16_t aac, float unMark, const ColorInfo* oc, int16_t textDir, int16_t fText, int16_t fRot, int16_t fGraduation, int16_t fInside, int16_t fInout, int16_t fShow) {
     LOCK;
     CHECK_HANDLE(handle, Kind::Layer, 0);
-    Obj* o = ObjOf(LAYER(handle), id, __func__);
+    Obj* o = Need(LAYER(handle), id, __func__);
     if (!o) return 0;
     o->start = start;
     o->sweep = sweep;
@@ -210,7 +176,7 @@ int16_t IEncOverlayLayer_SetRangeCircleExtStyle(EncLayerH handle, uint32_t id, f
 int16_t IEncOverlayLayer_SetRangeSectorExtStyle(EncLayerH handle, uint32_t id, int16_t aac, float unMark, const ColorInfo* oc, int16_t textDir, int16_t fText, int16_t fShow) {
     LOCK;
     CHECK_HANDLE(handle, Kind::Layer, 0);
-    Obj* o = ObjOf(LAYER(handle), id, __func__);
+    Obj* o = Need(LAYER(handle), id, __func__);
     if (!o) return 0;
     if (oc) o->color = *oc;
     o->values["Aac"] = aac;
@@ -224,7 +190,7 @@ int16_t IEncOverlayLayer_SetRangeSectorExtStyle(EncLayerH handle, uint32_t id, i
 int16_t IEncOverlayLayer_SetAzimuthCircleExtStyle(EncLayerH handle, uint32_t id, int16_t fOwnship, float radius, int16_t unit, int16_t fRot) {
     LOCK;
     CHECK_HANDLE(handle, Kind::Layer, 0);
-    Obj* o = ObjOf(LAYER(handle), id, __func__);
+    Obj* o = Need(LAYER(handle), id, __func__);
     if (!o) return 0;
     Centre(LAYER(handle), fOwnship != 0, o->lon, o->lat);
     o->values["Ownship"] = fOwnship != 0;
@@ -309,7 +275,7 @@ int16_t IEncOwnshipLayer_ShowBearingCursor(EncLayerH handle, float x, float y, i
 int16_t IEncOwnshipLayer_RemoveCurrentTrack(EncLayerH handle, uint32_t id) {
     LOCK;
     CHECK_HANDLE(handle, Kind::Layer, 0);
-    Obj* o = ObjOf(LAYER(handle), id, __func__);
+    Obj* o = Need(LAYER(handle), id, __func__);
     if (!o) return 0;
     o->values["TrackRemoved"] = 1;
     return 1;
@@ -368,7 +334,7 @@ int16_t IEncOwnshipLayer_AddRadarDetectInfo(EncLayerH handle, uint32_t id, float
     LOCK;
     CHECK_HANDLE(handle, Kind::Layer, 0);
     (void)scan;  /* the echo samples: nothing is drawn from them */
-    Obj* o = ObjOf(LAYER(handle), id, __func__);
+    Obj* o = Need(LAYER(handle), id, __func__);
     if (!o) return 0;
     o->values["DetectBearing"] = bearing;
     o->values["DetectSize"] = sz;
@@ -408,7 +374,7 @@ int16_t IEncSymbolLayer_SetShowTrack(EncLayerH handle, int16_t type, int16_t fSh
 int16_t IEncSymbolLayer_SetShowTrackById(EncLayerH handle, uint32_t id, int16_t fShow) {
     LOCK;
     CHECK_HANDLE(handle, Kind::Layer, 0);
-    Obj* o = ObjOf(LAYER(handle), id, __func__);
+    Obj* o = Need(LAYER(handle), id, __func__);
     if (!o) return 0;
     o->values["ShowTrack"] = fShow != 0;
     return 1;
@@ -421,7 +387,7 @@ int16_t IEncSymbolLayer_RemoveCurrentTrack(EncLayerH handle, uint32_t id) {
         for (auto& o : LAYER(handle)->objs) o->values["TrackRemoved"] = 1;
         return 1;
     }
-    Obj* o = ObjOf(LAYER(handle), id, __func__);
+    Obj* o = Need(LAYER(handle), id, __func__);
     if (!o) return 0;
     o->values["TrackRemoved"] = 1;
     return 1;
@@ -451,7 +417,7 @@ int16_t IEncSymbolLayer_SetShowVsline(EncLayerH handle, int16_t type, int16_t fS
 int16_t IEncSymbolLayer_SetLostSymbol(EncLayerH handle, uint32_t id, int16_t fLost) {
     LOCK;
     CHECK_HANDLE(handle, Kind::Layer, 0);
-    Obj* o = ObjOf(LAYER(handle), id, __func__);
+    Obj* o = Need(LAYER(handle), id, __func__);
     if (!o) return 0;
     o->values["Lost"] = fLost != 0;
     return 1;
@@ -460,7 +426,7 @@ int16_t IEncSymbolLayer_SetLostSymbol(EncLayerH handle, uint32_t id, int16_t fLo
 int16_t IEncSymbolLayer_SetMinimapColor(EncLayerH handle, uint32_t id, uint32_t color) {
     LOCK;
     CHECK_HANDLE(handle, Kind::Layer, 0);
-    Obj* o = ObjOf(LAYER(handle), id, __func__);
+    Obj* o = Need(LAYER(handle), id, __func__);
     if (!o) return 0;
     o->values["MinimapColor"] = color;
     return 1;
@@ -469,7 +435,7 @@ int16_t IEncSymbolLayer_SetMinimapColor(EncLayerH handle, uint32_t id, uint32_t 
 int16_t IEncSymbolLayer_SetSymbolExtStyle(EncLayerH handle, uint32_t id, int16_t ext, const ColorInfo* oc, int32_t cx, int32_t cy, float scale, int16_t fShow) {
     LOCK;
     CHECK_HANDLE(handle, Kind::Layer, 0);
-    Obj* o = ObjOf(LAYER(handle), id, __func__);
+    Obj* o = Need(LAYER(handle), id, __func__);
     if (!o) return 0;
     PutColor(o->values, Key("Ext", ext) + ".", oc);
     o->values[Key("Ext", ext) + ".CX"] = cx;
@@ -482,7 +448,7 @@ int16_t IEncSymbolLayer_SetSymbolExtStyle(EncLayerH handle, uint32_t id, int16_t
 int16_t IEncSymbolLayer_SetShowSymbolExtStyle(EncLayerH handle, uint32_t id, int16_t ext, int16_t fShow) {
     LOCK;
     CHECK_HANDLE(handle, Kind::Layer, 0);
-    Obj* o = ObjOf(LAYER(handle), id, __func__);
+    Obj* o = Need(LAYER(handle), id, __func__);
     if (!o) return 0;
     o->values[Key("Ext", ext) + ".Show"] = fShow != 0;
     return 1;
@@ -491,7 +457,7 @@ int16_t IEncSymbolLayer_SetShowSymbolExtStyle(EncLayerH handle, uint32_t id, int
 int16_t IEncSymbolLayer_SetPeriodSymbolExtStyle(EncLayerH handle, uint32_t id, int16_t fPeriod) {
     LOCK;
     CHECK_HANDLE(handle, Kind::Layer, 0);
-    Obj* o = ObjOf(LAYER(handle), id, __func__);
+    Obj* o = Need(LAYER(handle), id, __func__);
     if (!o) return 0;
     o->values["Period"] = fPeriod != 0;
     return 1;

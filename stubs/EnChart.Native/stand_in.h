@@ -119,5 +119,11 @@ inline std::string Str(const char* s) { return s ? std::string(s) : std::string(
 #define LOCK std::lock_guard<std::recursive_mutex> lock_(Lock())
 #define LAYER(h) static_cast<Layer*>(h)
 
+/* ---- shared helpers ---- */
+bool Readable(const std::string& path);                      /* chart.cpp: a file that can be opened for reading */
+Layer* MakeLayer(uint32_t id, int16_t fShow, int16_t type);  /* layer.cpp: a registered layer of that LayerType */
+void DropLayer(Layer* l);                                    /* layer.cpp: out of its manager, unregistered, deleted */
+Obj* Need(Layer* l, uint32_t id, const char* func);          /* layer.cpp: the object, else the error "no object with id" */
+
 /* ---- ids (layer.cpp) ---- */
 uint32_t NextFreeId(Layer* l);  /* l->nextId++, skipping ids in use in l (and NO_ID) */
