@@ -132,6 +132,8 @@ public class LayerObjectTests
         Assert.Equal((35.25, 129.5, 300f, 200f, 15f), (R<double>(ellipse, "p0Latitude"), R<double>(ellipse, "p0Longitude"), R<float>(ellipse, "a"), R<float>(ellipse, "b"), R<float>(ellipse, "angle")));
         var arc = new GetValueArc { LayerId = 1, Id = 2 }.ExecuteWithResult(ctx);
         Assert.Equal((35.25, 129.5, 30f, 90f, 15f), (R<double>(arc, "p0Latitude"), R<double>(arc, "p0Longitude"), R<float>(arc, "startAngle"), R<float>(arc, "sweepAngle"), R<float>(arc, "angle")));
+        Assert.True(ctx.FindLayer(1)!.GetSectorData(2, out var sector));
+        Assert.Equal((300f, 200f), (sector.HorizontalRadius, sector.VerticalRadius));
         var donut = new GetValueDonut { LayerId = 1, Id = 3 }.ExecuteWithResult(ctx);
         Assert.Equal((35.25, 129.5, 100f, 400f), (R<double>(donut, "p0Latitude"), R<double>(donut, "p0Longitude"), R<float>(donut, "innerA"), R<float>(donut, "outerA")));
 

@@ -166,14 +166,18 @@ public class ViewportSettingsTests
         using var ctx = TestChart.Start();
         await Run(ctx,
             new SetColors { BackgroundColor = "#FF010203", LandColor = "#FF040506", CoastLineColor = "#FF070809" },
-            new SetContours { SafetyDepth = 12, ShallowDepth = 4, DeepDepth = 40 },
+            new SetContours { SafetyDepth = 12, SafetyColor = "#FF0A0B0C", ShallowDepth = 4, ShallowColor = "#FF0D0E0F", DeepDepth = 40, DeepColor = "#FF101112" },
+            new SetCompass { Radius = 44, Position = ScreenPosition.RightTop, CircleColor = "#FF202122", NorthColor = "#FF232425", SouthColor = "#FF262728" },
             new SetScaleBar { Position = ScreenPosition.RightTop, Color = "#FF111111", Margin = 6, ShowNauticalMiles = true, Lineup = true },
             new SetHeadupDisplay { Show = true, UseHeading = false });
-        await Run(ctx, new SetColors { LandColor = "#FFAAAAAA" }, new SetContours { ShallowDepth = 3 }, new SetScaleBar { Margin = 9 }, new SetHeadupDisplay { Show = false });
+        await Run(ctx, new SetColors { LandColor = "#FFAAAAAA" }, new SetContours { ShallowDepth = 3 }, new SetCompass { Radius = 52 }, new SetScaleBar { Margin = 9 }, new SetHeadupDisplay { Show = false });
 
         var s = ctx.Settings;
         Assert.Equal(("#FF010203", "#FFAAAAAA", "#FF070809"), (s.Colors.BackgroundColor, s.Colors.LandColor, s.Colors.CoastLineColor));
         Assert.Equal((12f, 3f, 40f), (s.GetSafetyContour(), s.GetShallowContour(), s.GetDeepContour()));
+        Assert.Equal(("#FF0A0B0C", "#FF0D0E0F", "#FF101112"), (s.Contours.SafetyColor, s.Contours.ShallowColor, s.Contours.DeepColor));
+        var compass = s.Compass;
+        Assert.Equal((52f, ScreenPosition.RightTop, "#FF202122", "#FF232425", "#FF262728"), (compass.Radius, compass.Position, compass.CircleColor, compass.NorthColor, compass.SouthColor));
         Assert.Equal((ScreenPosition.RightTop, "#FF111111", 9f, true, true), s.GetScaleBar());
         Assert.False(s.GetHeadupDisplay(out var heading) || heading);
     }

@@ -759,6 +759,16 @@ public class ChartContext : IChartContext, IDisposable, IChartContext_Internal, 
             snapshot.Scale = Settings.GetScale();
             snapshot.Rotation = Settings.GetRotation();
             snapshot.Brightness = Settings.GetBrightness();
+            snapshot.ShowMap = Settings.IsMapVisible();
+            snapshot.ShowChart = Settings.IsChartVisible();
+            var colors = Settings.Colors;
+            snapshot.LandColor = colors.LandColor;
+            snapshot.CoastLineColor = colors.CoastLineColor;
+            var contours = Settings.Contours;
+            snapshot.ShallowContour = Settings.GetShallowContour();
+            snapshot.ShallowContourColor = contours.ShallowColor;
+            snapshot.DeepContour = Settings.GetDeepContour();
+            snapshot.DeepContourColor = contours.DeepColor;
         }
         
         _lastSnapshot = snapshot;
@@ -785,6 +795,7 @@ public class ChartContext : IChartContext, IDisposable, IChartContext_Internal, 
         }
 
         _lastChartMode = snapshot.ChartMode;
+        (_width, _height) = (snapshot.Width, snapshot.Height);
 
         if (Settings is not null)
         {

@@ -14,6 +14,12 @@ public class EncSettings : IEncSettings
 {
     private readonly NativeEncSettings _settings;
     private bool _disposed;
+    // The engine has no getter for these: keep the last ones given.
+    private (float Radius, ScreenPosition Position, string CircleColor, string NorthColor, string SouthColor) _lastCompass =
+        (30.0f, ScreenPosition.LeftTop, "#000000", "#FF0000", "#0000FF");
+    private string _lastSafetyColor = "#FFFFFFFF";
+    private string _lastShallowColor = "#FFFFFFFF";
+    private string _lastDeepColor = "#FFFFFFFF";
 
     internal EncSettings(NativeEncSettings settings)
     {
@@ -430,11 +436,11 @@ public class EncSettings : IEncSettings
             ThrowIfDisposed();
             return new ContourSettings(
                 _settings.SafetyContour(),
-                "#FFFFFFFF",
+                _lastSafetyColor,
                 _settings.ShallowContour(),
-                "#FFFFFFFF",
+                _lastShallowColor,
                 _settings.DeepContour(),
-                "#FFFFFFFF"
+                _lastDeepColor
             );
         }
         set
@@ -443,6 +449,7 @@ public class EncSettings : IEncSettings
             _settings.SetSafetyContour(value.SafetyDepth, ColorUtil.HexToArgb(value.SafetyColor), true);
             _settings.SetShallowContour(value.ShallowDepth, ColorUtil.HexToArgb(value.ShallowColor), true);
             _settings.SetDeepContour(value.DeepDepth, ColorUtil.HexToArgb(value.DeepColor), true);
+            (_lastSafetyColor, _lastShallowColor, _lastDeepColor) = (value.SafetyColor, value.ShallowColor, value.DeepColor);
         }
     }
 
@@ -450,6 +457,7 @@ public class EncSettings : IEncSettings
     {
         ThrowIfDisposed();
         _settings.SetSafetyContour(depth, ColorUtil.HexToArgb(color), traceMap);
+        _lastSafetyColor = color;
     }
 
     public float GetSafetyContour()
@@ -462,6 +470,7 @@ public class EncSettings : IEncSettings
     {
         ThrowIfDisposed();
         _settings.SetShallowContour(depth, ColorUtil.HexToArgb(color), traceMap);
+        _lastShallowColor = color;
     }
 
     public float GetShallowContour()
@@ -474,6 +483,7 @@ public class EncSettings : IEncSettings
     {
         ThrowIfDisposed();
         _settings.SetDeepContour(depth, ColorUtil.HexToArgb(color), traceMap);
+        _lastDeepColor = color;
     }
 
     public float GetDeepContour()
@@ -563,7 +573,7 @@ public class EncSettings : IEncSettings
         get
         {
             ThrowIfDisposed();
-            return new CompassSettings(30.0f, ScreenPosition.LeftTop, "#000000", "#FF0000", "#0000FF");
+            return new CompassSettings(_lastCompass.Radius, _lastCompass.Position, _lastCompass.CircleColor, _lastCompass.NorthColor, _lastCompass.SouthColor);
         }
         set
         {
@@ -576,6 +586,7 @@ public class EncSettings : IEncSettings
                 ColorUtil.HexToArgb(value.SouthColor),
                 1 // Default show
             );
+            _lastCompass = (value.Radius, value.Position, value.CircleColor, value.NorthColor, value.SouthColor);
         }
     }
 
@@ -616,6 +627,7 @@ public class EncSettings : IEncSettings
             ColorUtil.HexToArgb(southColor),
             show ? (short)1 : (short)0
         );
+        _lastCompass = (radius, position, circleColor, northColor, southColor);
     }
 
     public void SetCompassVisibility(bool show)

@@ -1036,8 +1036,8 @@ namespace EnChart.Core.Domain.Entities.Layers
             {
                 // 封装为值类型对象
                 data.Center = new LatLng(lat, lon);
-                data.VerticalRadius = w;
-                data.HorizontalRadius = h;
+                data.HorizontalRadius = w;
+                data.VerticalRadius = h;
                 data.StartAngle = start;
                 data.SweepAngle = sweep;
                 data.RotateAngle = rotation;
