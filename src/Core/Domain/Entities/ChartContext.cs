@@ -765,9 +765,9 @@ public class ChartContext : IChartContext, IDisposable, IChartContext_Internal, 
             snapshot.LandColor = colors.LandColor;
             snapshot.CoastLineColor = colors.CoastLineColor;
             var contours = Settings.Contours;
-            snapshot.ShallowContour = Settings.GetShallowContour();
+            snapshot.ShallowContour = contours.ShallowDepth;
             snapshot.ShallowContourColor = contours.ShallowColor;
-            snapshot.DeepContour = Settings.GetDeepContour();
+            snapshot.DeepContour = contours.DeepDepth;
             snapshot.DeepContourColor = contours.DeepColor;
         }
         
