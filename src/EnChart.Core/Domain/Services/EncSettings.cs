@@ -445,9 +445,11 @@ public class EncSettings : IEncSettings
         }
         set
         {
-            SetSafetyContour(value.SafetyDepth, value.SafetyColor);
-            SetShallowContour(value.ShallowDepth, value.ShallowColor);
-            SetDeepContour(value.DeepDepth, value.DeepColor);
+            ThrowIfDisposed();
+            _settings.SetSafetyContour(value.SafetyDepth, ColorUtil.HexToArgb(value.SafetyColor), true);
+            _settings.SetShallowContour(value.ShallowDepth, ColorUtil.HexToArgb(value.ShallowColor), true);
+            _settings.SetDeepContour(value.DeepDepth, ColorUtil.HexToArgb(value.DeepColor), true);
+            (_lastSafetyColor, _lastShallowColor, _lastDeepColor) = (value.SafetyColor, value.ShallowColor, value.DeepColor);
         }
     }
 
@@ -575,7 +577,16 @@ public class EncSettings : IEncSettings
         }
         set
         {
-            SetCompass(value.Radius, value.Position, value.CircleColor, value.NorthColor, value.SouthColor, show: true); // Default show
+            ThrowIfDisposed();
+            _settings.SetCompass(
+                value.Radius,
+                (short)value.Position,
+                ColorUtil.HexToArgb(value.CircleColor),
+                ColorUtil.HexToArgb(value.NorthColor),
+                ColorUtil.HexToArgb(value.SouthColor),
+                1 // Default show
+            );
+            _lastCompass = (value.Radius, value.Position, value.CircleColor, value.NorthColor, value.SouthColor);
         }
     }
 
