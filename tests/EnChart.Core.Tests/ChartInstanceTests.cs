@@ -41,9 +41,25 @@ public class ChartInstanceTests
         }
     }
 
-    [Fact]
-    public void A_chart_starts_keeps_its_window_and_stops()
+    private sealed class LostSource(ICommandEnvelope first) : ICommandSource
     {
+        public async IAsyncEnumerable<ICommandEnvelope> SubscribeAsync([EnumeratorCancellation] CancellationToken cancellationToken = default)
+        {
+            yield return first;
+            await Task.Yield();
+            throw new IOException("connection lost");
+        }
+    }
+
+    [Fact]
+    public async Task A_chart_starts_keeps_its_window_and_stops()
+    {
+        var running = TestChart.Start();
+        var run = running.CommandRunner.RunAsync();
+        await Task.Delay(50);
+        running.Dispose();
+        await run;
+
         var ctx = TestChart.Start(320, 200);
         Assert.Equal((320, 200), ctx.Settings.GetWindow());
 
@@ -111,6 +127,13 @@ public class ChartInstanceTests
             log.Clear();
             await ctx.RunDirectAsync();
             Assert.Equal(["one", "two", "three"], log);
+        }
+
+        using (var lost = TestChart.Start(source: new LostSource(CommandEnvelope.Create(new Probe(log, "four")))))
+        {
+            using var cts = new CancellationTokenSource(5000);
+            await Assert.ThrowsAsync<IOException>(() => lost.RunAsync(cts.Token));
+            Assert.False(cts.IsCancellationRequested);
         }
 
         using var noSource = TestChart.Start();

@@ -36,6 +36,22 @@ public class CoordFrameRenderTests
         return false;
     }
 
+    /// <summary>Holds each frame until the test lets it through.</summary>
+    private sealed class GateHandler : IFrameHandler
+    {
+        public readonly SemaphoreSlim Gate = new(0);
+        public int Entered;
+        public IFrameHandler? Next { get; set; }
+
+        public async ValueTask HandleAsync(FrameContext context, CancellationToken ct = default)
+        {
+            Interlocked.Increment(ref Entered);
+            await Gate.WaitAsync(ct);
+        }
+
+        public void Dispose() { }
+    }
+
     private static async Task WaitFor(Func<bool> done)
     {
         for (var i = 0; i < 200 && !done(); i++) await Task.Delay(10);
@@ -178,6 +194,38 @@ public class CoordFrameRenderTests
         Assert.Equal(60, reader.TakeLatestFrame()!.Width);
         Assert.Null(reader.GetLatestFrame());
         Assert.Null(reader.TakeLatestFrame());
+
+        ctx.Settings.SetBackgroundColor("#FF000001");
+        ctx.UpdateChart();
+        var held = reader.GetLatestFrame()!;
+        foreach (var colour in new[] { "#FF000002", "#FF000003" })
+        {
+            ctx.Settings.SetBackgroundColor(colour);
+            ctx.UpdateChart();
+        }
+        Assert.Equal(0xFF000001u, BitConverter.ToUInt32(held.Data.Span));
+    }
+
+    [Fact]
+    public async Task The_async_pipeline_drops_the_oldest_frames_when_full_and_runs_again_after_a_restart()
+    {
+        using var ctx = TestChart.Start(40, 30);
+        var gate = new GateHandler();
+        using var pipeline = new AsyncFramePipeline(ctx, capacity: 2);
+        pipeline.AddHandler(gate).Start();
+
+        ctx.UpdateChart();
+        await WaitFor(() => gate.Entered == 1);
+        for (var i = 0; i < 4; i++) ctx.UpdateChart();   // two wait in the channel, the two oldest of them are pushed out
+        Assert.Equal((5, 2), (pipeline.FramesEnqueued, pipeline.FramesDropped));
+        gate.Gate.Release(3);
+        await WaitFor(() => pipeline.FramesProcessed == 3);
+
+        pipeline.Stop();
+        pipeline.Start();
+        ctx.UpdateChart();
+        gate.Gate.Release();
+        await WaitFor(() => pipeline.FramesProcessed == 4);
     }
 
     [Fact]

@@ -182,6 +182,20 @@ public class LayerObjectTests
         Assert.Equal([7u], Ids(ctx));
         var ellipse = new GetValueEllipse { LayerId = 1, Id = 7 }.ExecuteWithResult(ctx);
         Assert.Equal((36.0, 130.0, 200f), (R<double>(ellipse, "p0Latitude"), R<double>(ellipse, "p0Longitude"), R<float>(ellipse, "a")));
+
+        await Run(ctx, new UpdateObject { LayerId = 1, ObjectId = 7, UpdatedData = new EncEllipse(131, 37, 300, 150) { ID = uint.MaxValue } });
+        Assert.Equal([7u], Ids(ctx));
+        Assert.Equal(300f, R<float>(new GetValueEllipse { LayerId = 1, Id = 7 }.ExecuteWithResult(ctx), "a"));
+    }
+
+    [Fact]
+    public void An_image_stream_and_its_copy_each_free_their_own_pixels()
+    {
+        var image = new EncImageStreamRect { ID = 1 };
+        Assert.True(image.SetImage(new byte[2 * 2 * 4], 2, 2, ImageType.bgra));
+        var copy = image with { L = 129 };
+        image.Dispose();
+        copy.Dispose();
     }
 
     [Fact]

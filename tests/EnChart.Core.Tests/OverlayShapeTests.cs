@@ -85,12 +85,14 @@ public class OverlayShapeTests
             new AddOwnship { Symbol = "OWNSHP", Position = Pos },
             new AddAzimuthCircle { ID = 1 },
             new AddAzimuthCircle { ID = 2, Radius = 2, RadiusUnit = UnitType.NM },
-            new AddAzimuthCircle { ID = 3, Radius = 2, FromOwnship = false });
+            new AddAzimuthCircle { ID = 3, Radius = 2, FromOwnship = false },
+            new AddAzimuthCircle { ID = 4, FromOwnship = true });
         await TestChart.RunAsync(ctx);
 
         Assert.NotEqual((Pos.Lon, Pos.Lat), (Arc(overlay, 1).Lon, Arc(overlay, 1).Lat));
         Assert.Equal((Pos.Lon, Pos.Lat), (Arc(overlay, 2).Lon, Arc(overlay, 2).Lat));
         Assert.NotEqual((Pos.Lon, Pos.Lat), (Arc(overlay, 3).Lon, Arc(overlay, 3).Lat));
+        Assert.Equal((Pos.Lon, Pos.Lat), (Arc(overlay, 4).Lon, Arc(overlay, 4).Lat));
     }
 
     [Fact]

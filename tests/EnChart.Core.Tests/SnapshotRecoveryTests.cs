@@ -31,7 +31,7 @@ public class SnapshotRecoveryTests
         ctx.Settings.SetScale(25000);
         ctx.Settings.SetRotation(30);
         ctx.Settings.SetBrightness(0.5f);
-        new SetDisplaySettings { ChartMode = ChartDisplayMode.Night, ShowMap = false }.Execute(ctx);
+        new SetDisplaySettings { ChartMode = ChartDisplayMode.Night, ShowMap = false, DisplayCategory = ChartDisplayCategory.All }.Execute(ctx);
         new SetColors { LandColor = "#FF7A6A4F", CoastLineColor = "#FF102030" }.Execute(ctx);
         new SetContours { ShallowDepth = 4, ShallowColor = "#FF0D0E0F", DeepDepth = 40, DeepColor = "#FF101112" }.Execute(ctx);
 
@@ -43,7 +43,7 @@ public class SnapshotRecoveryTests
         ctx.Settings.SetRotation(0);
         ctx.Settings.SetBrightness(1f);
         ctx.Settings.SetChartMode(ChartDisplayMode.Day);
-        new SetDisplaySettings { ShowMap = true, ShowChart = false }.Execute(ctx);
+        new SetDisplaySettings { ShowMap = true, ShowChart = false, DisplayCategory = ChartDisplayCategory.Base }.Execute(ctx);
         new SetColors { LandColor = "#FFCCCCCC", CoastLineColor = "#FF000000" }.Execute(ctx);
         new SetContours { ShallowDepth = 10, ShallowColor = "#FF000000", DeepDepth = 100, DeepColor = "#FF000000" }.Execute(ctx);
         ctx.Width = 300;
@@ -62,6 +62,7 @@ public class SnapshotRecoveryTests
         Assert.Equal((640, 480), ctx.Settings.GetWindow());
         Assert.Equal((640, 480), (ctx.Width, ctx.Height));
         Assert.Equal((false, true), (ctx.Settings.IsMapVisible(), ctx.Settings.IsChartVisible()));
+        Assert.Equal(ChartDisplayCategory.All, ctx.Settings.GetDisplayCategory());
         Assert.Equal(("#FF7A6A4F", "#FF102030"), (ctx.Settings.Colors.LandColor, ctx.Settings.Colors.CoastLineColor));
         var contours = ctx.Settings.Contours;
         Assert.Equal((4f, "#FF0D0E0F", 40f, "#FF101112"), (contours.ShallowDepth, contours.ShallowColor, contours.DeepDepth, contours.DeepColor));
@@ -78,6 +79,10 @@ public class SnapshotRecoveryTests
         ctx.RestoreFromSnapshot(ctx.GetLastSnapshot()!);
 
         AssertRestored(ctx, layer);
+
+        var defaults = new ChartSnapshot();
+        Assert.Equal([0xFF000000u, 0xFFFF0000u, 0xFFFF0000u, 0xFF0000FFu],
+            new[] { defaults.CoastLineColor, defaults.DeepContourColor, defaults.CompassNorthColor, defaults.CompassSouthColor }.Select(ChartSnapshot.HexToArgb));
     }
 
     [Fact]

@@ -168,7 +168,7 @@ public class ViewportSettingsTests
             new SetColors { BackgroundColor = "#FF010203", LandColor = "#FF040506", CoastLineColor = "#FF070809" },
             new SetContours { SafetyDepth = 12, SafetyColor = "#FF0A0B0C", ShallowDepth = 4, ShallowColor = "#FF0D0E0F", DeepDepth = 40, DeepColor = "#FF101112" },
             new SetCompass { Radius = 44, Position = ScreenPosition.RightTop, CircleColor = "#FF202122", NorthColor = "#FF232425", SouthColor = "#FF262728" },
-            new SetScaleBar { Position = ScreenPosition.RightTop, Color = "#FF111111", Margin = 6, ShowNauticalMiles = true, Lineup = true },
+            new SetScaleBar { Position = ScreenPosition.RightTop, Color = "#FF111111", Margin = 6, ShowNauticalMiles = true, Lineup = true, Show = false },
             new SetHeadupDisplay { Show = true, UseHeading = false });
         await Run(ctx, new SetColors { LandColor = "#FFAAAAAA" }, new SetContours { ShallowDepth = 3 }, new SetCompass { Radius = 52 }, new SetScaleBar { Margin = 9 }, new SetHeadupDisplay { Show = false });
 
@@ -179,6 +179,7 @@ public class ViewportSettingsTests
         var compass = s.Compass;
         Assert.Equal((52f, ScreenPosition.RightTop, "#FF202122", "#FF232425", "#FF262728"), (compass.Radius, compass.Position, compass.CircleColor, compass.NorthColor, compass.SouthColor));
         Assert.Equal((ScreenPosition.RightTop, "#FF111111", 9f, true, true), s.GetScaleBar());
+        Assert.False(s.ScaleBar.Show);
         Assert.False(s.GetHeadupDisplay(out var heading) || heading);
     }
 

@@ -57,6 +57,6 @@ public record SetScaleBar : CommandBase, ISettingsCommand
             Margin ?? currentSettings.Margin,
             ShowNauticalMiles ?? currentSettings.ShowNauticalMiles,
             Lineup ?? currentSettings.Lineup,
-            Show ?? DefaultShow);
+            Show ?? currentSettings.Show);
     }
 }

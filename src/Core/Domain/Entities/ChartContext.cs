@@ -489,17 +489,23 @@ public class ChartContext : IChartContext, IDisposable, IChartContext_Internal, 
         
         EnsureDispatcherInitialized();
 
-        // 订阅命令源并入队到 CommandDispatcher
-        _ = Task.Run(async () =>
+        // 订阅命令源并入队到 CommandDispatcher；命令源出错时停止处理循环并抛出其异常
+        using var intakeFailed = CancellationTokenSource.CreateLinkedTokenSource(cancellationToken);
+        var intake = Task.Run(async () =>
         {
             await foreach (var envelope in CommandSource.SubscribeAsync(cancellationToken))
             {
                 await CommandDispatcher.EnqueueAsync(envelope, cancellationToken);
             }
         }, cancellationToken);
+        _ = intake.ContinueWith(_ => intakeFailed.Cancel(), TaskContinuationOptions.OnlyOnFaulted);
 
         // 启动 CommandDispatcher 处理循环
-        await CommandRunner.RunAsync(cancellationToken);
+        await CommandRunner.RunAsync(intakeFailed.Token);
+        if (intake.IsFaulted)
+        {
+            await intake;
+        }
     }
 
     /// <summary>
@@ -761,6 +767,7 @@ public class ChartContext : IChartContext, IDisposable, IChartContext_Internal, 
             snapshot.Brightness = Settings.GetBrightness();
             snapshot.ShowMap = Settings.IsMapVisible();
             snapshot.ShowChart = Settings.IsChartVisible();
+            snapshot.DisplayCategory = Settings.GetDisplayCategory();
             var colors = Settings.Colors;
             snapshot.LandColor = colors.LandColor;
             snapshot.CoastLineColor = colors.CoastLineColor;
@@ -871,9 +878,16 @@ public class ChartContext : IChartContext, IDisposable, IChartContext_Internal, 
     internal void HandleNativeCrash(NativeInstanceCrashException ex)
     {
         Console.Error.WriteLine($"[ChartContext] Native crash detected: {ex.Message}");
-        var previousState = State;
-        State = InstanceState.Crashed;
-        OnStateChanged(previousState, InstanceState.Crashed, ex);
+        InstanceState previousState;
+        lock (_stateLock)
+        {
+            previousState = _state;
+            _state = InstanceState.Crashed;
+        }
+        if (previousState != InstanceState.Crashed)
+        {
+            OnStateChanged(previousState, InstanceState.Crashed, ex);
+        }
     }
 
     private void OnStateChanged(InstanceState previous, InstanceState current, Exception? cause = null)

@@ -98,7 +98,7 @@ namespace EnChart.Core.Domain.Entities
         /// <summary>
         /// 해안선색
         /// </summary>
-        public string CoastLineColor { get; set; } = "#000000";
+        public string CoastLineColor { get; set; } = "#FF000000";
         #endregion
 
         #region Properties - Contours
@@ -125,7 +125,7 @@ namespace EnChart.Core.Domain.Entities
         /// <summary>
         /// 심해색
         /// </summary>
-        public string DeepContourColor { get; set; } = "#FF0000";
+        public string DeepContourColor { get; set; } = "#FFFF0000";
 
         /// <summary>
         /// 천해패턴 표시 여부
@@ -179,12 +179,12 @@ namespace EnChart.Core.Domain.Entities
         /// <summary>
         /// 나침원 북쪽 색상
         /// </summary>
-        public string CompassNorthColor { get; set; } = "#FF0000";
+        public string CompassNorthColor { get; set; } = "#FFFF0000";
 
         /// <summary>
         /// 나침원 남쪽 색상
         /// </summary>
-        public string CompassSouthColor { get; set; } = "#0000FF";
+        public string CompassSouthColor { get; set; } = "#FF0000FF";
 
         /// <summary>
         /// 나침원 표시 여부

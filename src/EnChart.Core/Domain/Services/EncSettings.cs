@@ -15,8 +15,10 @@ public class EncSettings : IEncSettings
     private readonly NativeEncSettings _settings;
     private bool _disposed;
     // The engine has no getter for these: keep the last ones given.
-    private (float Radius, ScreenPosition Position, string CircleColor, string NorthColor, string SouthColor) _lastCompass =
-        (30.0f, ScreenPosition.LeftTop, "#000000", "#FF0000", "#0000FF");
+    private (float Radius, ScreenPosition Position, string CircleColor, string NorthColor, string SouthColor, bool Show) _lastCompass =
+        (30.0f, ScreenPosition.LeftTop, "#000000", "#FF0000", "#0000FF", true);
+    private bool _lastScaleBarShow = true;
+    private ChartDisplayCategory _lastDisplayCategory = ChartDisplayCategory.Standard;
     private string _lastSafetyColor = "#FFFFFFFF";
     private string _lastShallowColor = "#FFFFFFFF";
     private string _lastDeepColor = "#FFFFFFFF";
@@ -269,6 +271,13 @@ public class EncSettings : IEncSettings
     {
         ThrowIfDisposed();
         _settings.SetDisplayCategory((short)category, traceMap);
+        _lastDisplayCategory = category;
+    }
+
+    public ChartDisplayCategory GetDisplayCategory()
+    {
+        ThrowIfDisposed();
+        return _lastDisplayCategory;
     }
 
     public void SetChartMapMode(ChartMapMode mode, bool traceMap = true)
@@ -548,7 +557,7 @@ public class EncSettings : IEncSettings
                 margin,
                 showNM > 0,
                 lineup > 0
-            );
+            ) { Show = _lastScaleBarShow };
         }
         set
         {
@@ -559,8 +568,9 @@ public class EncSettings : IEncSettings
                 value.Margin,
                 value.ShowNauticalMiles ? (short)1 : (short)0,
                 value.Lineup ? (short)1 : (short)0,
-                1 // Default show
+                value.Show ? (short)1 : (short)0
             );
+            _lastScaleBarShow = value.Show;
         }
     }
 
@@ -573,7 +583,7 @@ public class EncSettings : IEncSettings
         get
         {
             ThrowIfDisposed();
-            return new CompassSettings(_lastCompass.Radius, _lastCompass.Position, _lastCompass.CircleColor, _lastCompass.NorthColor, _lastCompass.SouthColor);
+            return new CompassSettings(_lastCompass.Radius, _lastCompass.Position, _lastCompass.CircleColor, _lastCompass.NorthColor, _lastCompass.SouthColor) { Show = _lastCompass.Show };
         }
         set
         {
@@ -584,9 +594,9 @@ public class EncSettings : IEncSettings
                 ColorUtil.HexToArgb(value.CircleColor),
                 ColorUtil.HexToArgb(value.NorthColor),
                 ColorUtil.HexToArgb(value.SouthColor),
-                1 // Default show
+                value.Show ? (short)1 : (short)0
             );
-            _lastCompass = (value.Radius, value.Position, value.CircleColor, value.NorthColor, value.SouthColor);
+            _lastCompass = (value.Radius, value.Position, value.CircleColor, value.NorthColor, value.SouthColor, value.Show);
         }
     }
 
@@ -607,6 +617,7 @@ public class EncSettings : IEncSettings
             lineup ? (short)1 : (short)0,
             show ? (short)1 : (short)0
         );
+        _lastScaleBarShow = show;
     }
 
     public (ScreenPosition Position, string Color, float Margin, bool ShowNauticalMiles, bool Lineup) GetScaleBar()
@@ -627,13 +638,14 @@ public class EncSettings : IEncSettings
             ColorUtil.HexToArgb(southColor),
             show ? (short)1 : (short)0
         );
-        _lastCompass = (radius, position, circleColor, northColor, southColor);
+        _lastCompass = (radius, position, circleColor, northColor, southColor, show);
     }
 
     public void SetCompassVisibility(bool show)
     {
         ThrowIfDisposed();
         _settings.SetShowCompass(show ? (short)1 : (short)0);
+        _lastCompass.Show = show;
     }
 
     #endregion

@@ -47,6 +47,8 @@ public class ScaleBarSettings
     /// <summary>レイアウトに従う場合は true</summary>
     /// <remarks>false時はマージン0</remarks>
     public bool Lineup { get; set; }
+    /// <summary>物差しを表示するかどうかを取得・設定</summary>
+    public bool Show { get; set; } = true;
 
     /// <summary>コンストラクタ</summary>
     /// <param name="position">表示位置</param>
@@ -91,6 +93,8 @@ public class CompassSettings
     public string NorthColor { get; set; } = "#000000";
     /// <summary>南側表示の三角の色（"#RRGGBB" 形式）を取得・設定</summary>
     public string SouthColor { get; set; } = "#000000";
+    /// <summary>コンパスを表示するかどうかを取得・設定</summary>
+    public bool Show { get; set; } = true;
 
     /// <summary>コンストラクタ</summary>
     /// <param name="radius">コンパスの半径（ピクセル単位）</param>

@@ -77,10 +77,10 @@ namespace EnChart.Core.Infrastructure.Native
                 var funcNamePtr = EnChart_GetLastNativeErrorFuncName();
 
                 var message = messagePtr != IntPtr.Zero 
-                    ? Marshal.PtrToStringAnsi(messagePtr) ?? "" 
+                    ? Marshal.PtrToStringUTF8(messagePtr) ?? "" 
                     : "";
                 var funcName = funcNamePtr != IntPtr.Zero 
-                    ? Marshal.PtrToStringAnsi(funcNamePtr) ?? "" 
+                    ? Marshal.PtrToStringUTF8(funcNamePtr) ?? "" 
                     : "";
 
                 return new NativeErrorInfo(funcName, errorCode, message);

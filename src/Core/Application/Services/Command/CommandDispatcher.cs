@@ -68,10 +68,11 @@ public sealed class CommandDispatcher : ICommandDispatcher, IDisposable, IComman
     public async Task RunAsync(CancellationToken ct = default)
     {
         _cts = CancellationTokenSource.CreateLinkedTokenSource(ct);
+        var token = _cts.Token;
 
         try
         {
-            while (!_cts.Token.IsCancellationRequested)
+            while (!token.IsCancellationRequested)
             {
                 while (_priorityChannel.Reader.TryRead(out var pCmd))
                 {
@@ -86,7 +87,7 @@ public sealed class CommandDispatcher : ICommandDispatcher, IDisposable, IComman
 
                 await FlushAndUpdateAsync();
 
-                await WaitForAnyChannelAsync(_cts.Token);
+                await WaitForAnyChannelAsync(token);
             }
         }
         catch (OperationCanceledException)
@@ -132,8 +133,9 @@ public sealed class CommandDispatcher : ICommandDispatcher, IDisposable, IComman
         {
             chart.HandleNativeCrash(ex);
         }
-        catch (Exception)
+        catch (Exception ex)
         {
+            Console.Error.WriteLine($"[CommandDispatcher] {command.GetType().Name} failed: {ex.Message}");
         }
     }
 

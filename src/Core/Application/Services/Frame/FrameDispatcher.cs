@@ -30,8 +30,8 @@ public sealed class FrameDispatcher : IFrameDispatcher, IDisposable, IFrameReade
         var nextFrame = EncodedFrame.FromContextNoCopy(envelope.Context)
             ?? EncodedFrame.FromContext(envelope.Context);
 
-        var previous = Interlocked.Exchange(ref _latestFrame, nextFrame);
-        previous?.Dispose();
+        // 被替换的帧可能仍在 GetLatestFrame 的读取方手中：不在此释放，交给 GC
+        Interlocked.Exchange(ref _latestFrame, nextFrame);
     }
 
     public EncodedFrame? GetLatestFrame()

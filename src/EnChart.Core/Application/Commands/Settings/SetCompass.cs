@@ -38,7 +38,7 @@ public record SetCompass : CommandBase, ISettingsCommand
             this.CircleColor ?? current.CircleColor,
             this.NorthColor ?? current.NorthColor,
             this.SouthColor ?? current.SouthColor,
-            this.Show ?? DefaultShow
+            this.Show ?? current.Show
         );
     }
 }

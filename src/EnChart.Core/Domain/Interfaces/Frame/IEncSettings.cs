@@ -55,6 +55,7 @@ public interface IEncSettings : IDisposable
     void SetChartMode(ChartDisplayMode mode, bool traceMap = true);
     ChartDisplayMode GetChartMode();
     void SetDisplayCategory(ChartDisplayCategory category, bool traceMap = true);
+    ChartDisplayCategory GetDisplayCategory();
     void SetChartMapMode(ChartMapMode mode, bool traceMap = true);
     ChartMapMode GetChartMapMode();
 

@@ -79,6 +79,10 @@ public class AsyncFramePipeline : IFramePipeline {
             SingleReader = true,      // Background Task만 읽음
             SingleWriter = true,      // Native 콜백 스레드만 씀
             AllowSynchronousContinuations = false  // async/await 패턴 사용
+        }, dropped => {
+            // 밀려난 오래된 프레임: 메모리 반환 후 드롭으로 집계
+            dropped.Dispose();
+            Interlocked.Increment(ref _framesDropped);
         });
     }
 
@@ -114,8 +118,8 @@ public class AsyncFramePipeline : IFramePipeline {
         if (_isRunning)
             return;
 
-        // 처리 Task 시작
-        _processingTask = ProcessChannelAsync(_cts.Token);
+        // 처리 Task 시작 (Stop 후 재시작 시에는 기존 Task가 계속 읽음)
+        _processingTask ??= ProcessChannelAsync(_cts.Token);
 
         // BitmapUpdated 이벤트 구독
         _context.BitmapUpdated += OnBitmapUpdated;
@@ -129,9 +133,6 @@ public class AsyncFramePipeline : IFramePipeline {
         _context.BitmapUpdated -= OnBitmapUpdated;
 
         _isRunning = false;
-
-        // Channel 완료 (Backpressure 해제)
-        _channel.Writer.TryComplete();
     }
 
     #endregion
@@ -251,6 +252,9 @@ public class AsyncFramePipeline : IFramePipeline {
             return;
 
         Stop();
+
+        // Channel 완료 (Backpressure 해제)
+        _channel.Writer.TryComplete();
 
         // Cancellation
         _cts.Cancel();

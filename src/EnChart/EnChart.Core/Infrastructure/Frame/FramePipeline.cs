@@ -101,7 +101,8 @@ public class FramePipeline : IFramePipeline {
             }
             return;
         }
-        catch (Exception) {
+        catch (Exception ex) {
+            Console.Error.WriteLine($"[FramePipeline] Frame {context.Sequence} failed in a handler: {ex.Message}");
             return;
         }
         finally {

@@ -80,6 +80,7 @@ public record BeginNew : CommandBase
         {
             // Cleanup on error
             try { context.ReleaseEditor(LayerId); } catch { }
+            throw;
         }
     }
 }

@@ -30,7 +30,6 @@ namespace EnChart.Core.Application.Commands.Layer.Editor;
         {
             editor.End();
         }
-        catch (Exception) { }
         finally
         {
             try

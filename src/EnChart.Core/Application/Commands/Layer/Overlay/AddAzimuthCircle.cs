@@ -134,7 +134,7 @@ public record AddAzimuthCircle : CommandBase
             IsShow ?? DefaultIsShow);
 
         // 확장 스타일 설정 (명시적으로 값이 지정된 경우에만)
-        if (Radius.HasValue || RadiusUnit.HasValue || RotationMode.HasValue)
+        if (FromOwnship.HasValue || Radius.HasValue || RadiusUnit.HasValue || RotationMode.HasValue)
         {
             overlayLayer.SetAzimuthCircleExtStyle(
                 objectId,

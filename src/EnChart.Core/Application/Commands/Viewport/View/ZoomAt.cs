@@ -16,7 +16,7 @@ public record ZoomAt : CommandBase, IPriorityCommand, IAutoUpdateCommand
     public override void Execute(IChartContext context)
     {
         int steps = Math.Abs(this.Delta) / 120;
-        if (steps == 0) steps = 1;
+        if (steps == 0 && this.Delta != 0) steps = 1;
 
         for (int i = 0; i < steps; i++)
         {

@@ -132,11 +132,17 @@ namespace EnChart.Core.Domain.Entities.Objects.BaseObject
         [SetsRequiredMembers]
         protected EncImageStreamBase(EncImageStreamBase original) : base(original)
         {
-            _buf = original._buf;
             _disposed = original._disposed;
             ImageWidth = original.ImageWidth;
             ImageHeight = original.ImageHeight;
             ImageType = original.ImageType;
+            // 拷贝持有自己的图像数据副本，各自释放
+            if (original._buf != nint.Zero)
+            {
+                var bytes = new byte[ImageWidth * ImageHeight * (ImageType is ImageType.bgr or ImageType.rgb ? 3 : 4)];
+                Marshal.Copy(original._buf, bytes, 0, bytes.Length);
+                SetImage(bytes, ImageWidth, ImageHeight, ImageType);
+            }
         }
         #endregion
         protected EncImageStreamBase():base()

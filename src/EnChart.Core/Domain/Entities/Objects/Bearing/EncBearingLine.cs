@@ -121,6 +121,10 @@ public record EncBearingLine : EncObject
         }
         using var colorInfo = paint?.CreateHandle() ?? ColorInfoHandle.Null;
         outObj = NativeEncLayerObj.MakeLineBearingDistance2(layerHandle, _owner, this.StartBearing, this.StartDistance, this.EndBearing, this.EndDistance, (short)this.Unit, this.ID, this.Order, colorInfo, this.IsShow);
+        if (outObj != IntPtr.Zero && (this.IsStartArrow || this.IsEndArrow))
+        {
+            NativeEncLayerObj.SetArrowLine(outObj, this.ArrowHeadSize, this.IsArrowFilled, this.IsStartArrow, this.IsEndArrow, this.IsShow);
+        }
         return outObj != IntPtr.Zero;
     }
     

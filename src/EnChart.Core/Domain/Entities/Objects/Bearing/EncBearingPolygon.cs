@@ -57,7 +57,7 @@ public record EncBearingPolygon : EncObject
     {
         outObj = IntPtr.Zero;
         var layerHandle = ((EncLayer)layer).GetNativeHandle();
-        if (layerHandle == null || layerHandle.IsInvalid)
+        if (layerHandle == null || layerHandle.IsInvalid || this.Points.Length == 0)
         {
             return false;
         }

@@ -162,7 +162,7 @@ namespace EnChart.Core.Infrastructure.Native.Wrapper.Layer
         {
             ThrowIfDisposed();
             var result = PInvokeHelper.ExecuteSafe(() => IEncLayerMgr_ImageFolder(_handle), nameof(GetImageFolder));
-            return result == IntPtr.Zero ? null : Marshal.PtrToStringAnsi(result);
+            return result == IntPtr.Zero ? null : Marshal.PtrToStringUTF8(result);
         }
 
         public bool LoadSymbol(string symbolFile)

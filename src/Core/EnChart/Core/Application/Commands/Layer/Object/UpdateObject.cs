@@ -1,5 +1,6 @@
 using System.Text.Json.Serialization;
 using EnChart.Core.Domain.Entities.Layers;
+using EnChart.Core.Domain.Entities.Objects;
 using EnChart.Core.Domain.Interfaces;
 
 namespace EnChart.Core.Application.Commands.Layer.Object;
@@ -27,6 +28,6 @@ public record UpdateObject : CommandBase
     public override void Execute(IChartContext context)
     {
         var layer = context.FindLayer(LayerId) as EncLayer;
-        layer?.AddObject(UpdatedData);
+        layer?.AddObject(UpdatedData is EncObject data ? data with { ID = ObjectId } : UpdatedData);
     }
 }
