@@ -44,8 +44,6 @@ public record SetScaleBar : CommandBase, ISettingsCommand
     [JsonPropertyName("show")]
     public bool? Show { get; init; }
 
-    private const bool DefaultShow = true;
-
     /// <inheritdoc />
     public override void Execute(IChartContext context)
     {

@@ -8,8 +8,6 @@ using EnChart.Core.Shared.Constants;
 
 public record SetCompass : CommandBase, ISettingsCommand
 {
-    private const bool DefaultShow = true;
-
     [JsonPropertyName("radius")]
     public short? Radius { get; init; }
 
