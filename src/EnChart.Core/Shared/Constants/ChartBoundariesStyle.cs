@@ -1,7 +1,7 @@
 namespace EnChart.Core.Shared.Constants;
 
 /// <summary>
-/// 차트 경계면 스타일 (_EnEncBoundariesStylec.C.B.LS)
+/// 차트 경계면 스타일
 /// </summary>
 public enum ChartBoundariesStyle : short
 {

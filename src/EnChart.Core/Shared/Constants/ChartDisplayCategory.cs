@@ -1,7 +1,7 @@
 namespace EnChart.Core.Shared.Constants;
 
 /// <summary>
-/// 해도 표시 카테고리 (_D.C.C)
+/// 해도 표시 카테고리
 /// </summary>
 public enum ChartDisplayCategory : short
 {

@@ -1,7 +1,7 @@
 namespace EnChart.Core.Shared.Constants;
 
 /// <summary>
-/// 해도 주/야간 표시 모드 (_D.M.D)
+/// 해도 주/야간 표시 모드
 /// </summary>
 public enum ChartDisplayMode : uint
 {

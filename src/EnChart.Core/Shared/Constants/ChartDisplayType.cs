@@ -1,7 +1,7 @@
 namespace EnChart.Core.Shared.Constants;
 
 /// <summary>
-/// 해도 표시 타입 (_D.T.D)
+/// 해도 표시 타입
 /// </summary>
 public enum ChartDisplayType : short
 {

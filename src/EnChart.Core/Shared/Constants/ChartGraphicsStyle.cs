@@ -1,7 +1,7 @@
 namespace EnChart.Core.Shared.Constants;
 
 /// <summary>
-/// 해도 그래픽 스타일 (_EnEncGraphicsStylec.C.G.LS)
+/// 해도 그래픽 스타일
 /// </summary>
 public enum ChartGraphicsStyle : short
 {
