@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Text.Json;
 using System.Text.Json.Serialization;
+using EnChart.Core.Shared.Constants;
 
 namespace EnChart.Core.Shared.Converters
 {
@@ -30,7 +31,7 @@ namespace EnChart.Core.Shared.Converters
 
         public override void Write(Utf8JsonWriter writer, Color value, JsonSerializerOptions options)
         {
-            var argb = ((uint)value.A << 24) | ((uint)value.R << 16) | ((uint)value.G << 8) | value.B;
+            var argb = ((uint)value.A << ColorConstants.ALPHA_SHIFT) | ((uint)value.R << ColorConstants.RED_SHIFT) | ((uint)value.G << ColorConstants.GREEN_SHIFT) | value.B;
             writer.WriteNumberValue(argb);
         }
 
@@ -96,10 +97,10 @@ namespace EnChart.Core.Shared.Converters
 
         private static Color ColorFromArgb(uint argb)
         {
-            var a = (argb >> 24) & 0xFF;
-            var r = (int)(argb >> 16) & 0xFF;
-            var g = (int)(argb >> 8) & 0xFF;
-            var b = (int)argb & 0xFF;
+            var a = (argb >> ColorConstants.ALPHA_SHIFT) & ColorConstants.CHANNEL_MASK;
+            var r = (int)((argb >> ColorConstants.RED_SHIFT) & ColorConstants.CHANNEL_MASK);
+            var g = (int)((argb >> ColorConstants.GREEN_SHIFT) & ColorConstants.CHANNEL_MASK);
+            var b = (int)(argb & ColorConstants.CHANNEL_MASK);
             return Color.FromArgb((int)a, r, g, b);
         }
     }

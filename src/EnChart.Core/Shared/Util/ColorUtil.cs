@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using EnChart.Core.Shared.Constants;
 
 namespace EnChart.Core.Shared.Util
 {
@@ -18,15 +19,15 @@ namespace EnChart.Core.Shared.Util
         public static uint HexToArgb(string hexColor)
         {
             var color = HexToColor(hexColor);
-            return (uint)(color.A << 24 | color.R << 16 | color.G << 8 | color.B);
+            return (uint)(color.A << ColorConstants.ALPHA_SHIFT | color.R << ColorConstants.RED_SHIFT | color.G << ColorConstants.GREEN_SHIFT | color.B);
         }
         
         public static Color ArgbToColor(uint argb)
         {
-            var a = (byte)((argb >> 24) & 0xFF);
-            var r = (byte)((argb >> 16) & 0xFF);
-            var g = (byte)((argb >> 8) & 0xFF);
-            var b = (byte)(argb & 0xFF);
+            var a = (byte)((argb >> ColorConstants.ALPHA_SHIFT) & ColorConstants.CHANNEL_MASK);
+            var r = (byte)((argb >> ColorConstants.RED_SHIFT) & ColorConstants.CHANNEL_MASK);
+            var g = (byte)((argb >> ColorConstants.GREEN_SHIFT) & ColorConstants.CHANNEL_MASK);
+            var b = (byte)(argb & ColorConstants.CHANNEL_MASK);
             
             return Color.FromArgb(a, r, g, b);
         }
