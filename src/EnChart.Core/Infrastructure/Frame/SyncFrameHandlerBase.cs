@@ -1,7 +1,7 @@
 namespace EnChart.Core.Infrastructure.Frame;
 
 /// <summary>
-/// 동기 프레임 핸들러 베이스 클래스 (Pattern B)
+/// 동기 프레임 핸들러 베이스 클래스
 ///
 /// 사용 시나리오:
 /// - 빠른 동기 작업만 수행: 포맷 변환, 이미지 복사, 필터링 등
