@@ -3,6 +3,7 @@ using System.Collections.Concurrent;
 using System.Runtime.InteropServices;
 using System.Threading.Channels;
 using EnChart.Core.Domain.Interfaces;
+using EnChart.Core.Shared.Constants;
 using EnChart.Core.Infrastructure.Frame.Handlers;
 
 namespace EnChart.Core.Infrastructure.Frame;
@@ -188,7 +189,7 @@ public class AsyncFramePipeline : IFramePipeline {
         var context = new FrameContext {
             Width = args.Width,
             Height = args.Height,
-            Stride = args.Stride > 0 ? args.Stride : args.Width * 4,
+            Stride = args.Stride > 0 ? args.Stride : args.Width * RenderingConstants.BYTES_PER_PIXEL_ARGB,
             Sequence = sequence,
             Timestamp = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(),
             Format = "bgra"

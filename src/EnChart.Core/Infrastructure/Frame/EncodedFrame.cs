@@ -1,4 +1,5 @@
 using System.Buffers;
+using EnChart.Core.Shared.Constants;
 
 namespace EnChart.Core.Infrastructure.Frame;
 
@@ -29,7 +30,7 @@ public sealed class EncodedFrame : IDisposable {
         _isPooled = isPooled;
         Width = context.Width;
         Height = context.Height;
-        Stride = context.Stride > 0 ? context.Stride : context.Width * 4;
+        Stride = context.Stride > 0 ? context.Stride : context.Width * RenderingConstants.BYTES_PER_PIXEL_ARGB;
         Format = context.Format;
         Sequence = context.Sequence;
         Timestamp = context.Timestamp;

@@ -1,5 +1,6 @@
 using System.Buffers;
 using System.Runtime.InteropServices;
+using EnChart.Core.Shared.Constants;
 
 namespace EnChart.Core.Infrastructure.Frame;
 
@@ -76,7 +77,7 @@ public sealed class FrameContext : IDisposable {
         return new FrameContext {
             Width = args.Width,
             Height = args.Height,
-            Stride = args.Stride > 0 ? args.Stride : args.Width * 4,
+            Stride = args.Stride > 0 ? args.Stride : args.Width * RenderingConstants.BYTES_PER_PIXEL_ARGB,
             Sequence = sequence,
             Timestamp = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(),
             Data = new ReadOnlyMemory<byte>(managedData, 0, args.DataLength),  // 풀에서 대여한 배열
