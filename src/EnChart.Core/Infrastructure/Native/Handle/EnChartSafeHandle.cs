@@ -1,4 +1,5 @@
 using System.Runtime.InteropServices;
+using EnChart.Core.Shared.Constants;
 
 namespace EnChart.Core.Infrastructure.Native.Handle;
 
@@ -43,8 +44,8 @@ public class EnChartSafeHandle : NativeSafeHandle
         uint width,
         uint height,
         uint bgColor = 0,
-        uint maxW = 4096,
-        uint maxH = 4096)
+        uint maxW = RenderingConstants.MAX_WIDTH,
+        uint maxH = RenderingConstants.MAX_HEIGHT)
     {
         var handle = new EnChartSafeHandle();
         var ptr = IEnChart_Create(configFile, width, height, bgColor, maxW, maxH);
