@@ -67,10 +67,9 @@ public class EncLayerMgr : IEncLayerMgr
         if (layer is EncLayer encLayer)
         {
             var handle = encLayer.GetHandle();
-            if (handle != null && !handle.IsInvalid && handle != null)
+            if (handle != null && !handle.IsInvalid)
             {
-                var nonNullHandle = handle;
-                _wrapper.RemoveLayer(nonNullHandle);
+                _wrapper.RemoveLayer(handle);
             }
         }
         else
