@@ -119,7 +119,7 @@ public class EncSettings : IEncSettings
         _settings.SetScale(scale, sync);
     }
 
-    public void SetScaleByRadius(double longitude, double latitude, double radius, short unit = 0, bool moveCenter = false, bool sync = false)
+    public void SetScaleByRadius(double longitude, double latitude, double radius, short unit = (short)UnitType.M, bool moveCenter = false, bool sync = false)
     {
         ThrowIfDisposed();
         _settings.SetScaleByRadius(longitude, latitude, radius, unit, moveCenter, sync);
@@ -462,7 +462,7 @@ public class EncSettings : IEncSettings
         }
     }
 
-    public void SetSafetyContour(float depth, string color = "#000000", bool traceMap = true)
+    public void SetSafetyContour(float depth, string color = ColorConstants.DEFAULT_CONTOUR_COLOR, bool traceMap = true)
     {
         ThrowIfDisposed();
         _settings.SetSafetyContour(depth, ColorUtil.HexToArgb(color), traceMap);
@@ -475,7 +475,7 @@ public class EncSettings : IEncSettings
         return _settings.SafetyContour();
     }
 
-    public void SetShallowContour(float depth, string color = "#000000", bool traceMap = true)
+    public void SetShallowContour(float depth, string color = ColorConstants.DEFAULT_CONTOUR_COLOR, bool traceMap = true)
     {
         ThrowIfDisposed();
         _settings.SetShallowContour(depth, ColorUtil.HexToArgb(color), traceMap);
@@ -488,7 +488,7 @@ public class EncSettings : IEncSettings
         return _settings.ShallowContour();
     }
 
-    public void SetDeepContour(float depth, string color = "#000000", bool traceMap = true)
+    public void SetDeepContour(float depth, string color = ColorConstants.DEFAULT_CONTOUR_COLOR, bool traceMap = true)
     {
         ThrowIfDisposed();
         _settings.SetDeepContour(depth, ColorUtil.HexToArgb(color), traceMap);
