@@ -16,7 +16,7 @@ public class EncSettings : IEncSettings
     private bool _disposed;
     // The engine has no getter for these: keep the last ones given.
     private (float Radius, ScreenPosition Position, string CircleColor, string NorthColor, string SouthColor, bool Show) _lastCompass =
-        (30.0f, ScreenPosition.LeftTop, "#000000", "#FF0000", "#0000FF", true);
+        (CompassConstants.DEFAULT_RADIUS, ScreenPosition.LeftTop, "#000000", "#FF0000", "#0000FF", true);
     private bool _lastScaleBarShow = true;
     private ChartDisplayCategory _lastDisplayCategory = ChartDisplayCategory.Standard;
     private string _lastSafetyColor = "#FFFFFFFF";
