@@ -35,7 +35,7 @@ public interface IChartLayerEditor : IDisposable
                     TextEncoding encoding = TextEncoding.UTF8,
                     TextPosition position = TextPosition.MIDDLE,
                     short fontSize = 12,
-                    uint textColor = 0xFF000000);
+                    uint textColor = ColorConstants.DEFAULT_TEXT_COLOR);
 
     /// <summary>
     /// Begin editing, auto-select the object
