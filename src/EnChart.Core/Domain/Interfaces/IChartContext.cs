@@ -50,7 +50,7 @@ public interface IChartContext : IDisposable
 	/// <summary>
 	/// Enable or disable auto update
 	/// </summary>
-	bool SetAutoUpdate(bool isEnabled, ulong cycleMillis = 100);
+	bool SetAutoUpdate(bool isEnabled, ulong cycleMillis = Shared.Constants.TimeConstants.DEFAULT_RENDER_CYCLE_MS);
 
 	/// <summary>
 	/// Set the rendering cycle in milliseconds
