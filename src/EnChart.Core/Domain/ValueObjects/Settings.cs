@@ -258,17 +258,17 @@ public class ContourSettings
     /// <summary>第1しきい値である安全深度を取得・設定</summary>
     public float SafetyDepth { get; set; }
     /// <summary>安全深度の色（"#RRGGBB" 形式）を取得・設定</summary>
-    public string SafetyColor { get; set; } = "#000000";
+    public string SafetyColor { get; set; } = ColorConstants.DEFAULT_CONTOUR_COLOR;
 
     /// <summary>第2しきい値である浅海深度を取得・設定</summary>
     public float ShallowDepth { get; set; }
     /// <summary>浅海深度の色（"#RRGGBB" 形式）を取得・設定</summary>
-    public string ShallowColor { get; set; } = "#000000";
+    public string ShallowColor { get; set; } = ColorConstants.DEFAULT_CONTOUR_COLOR;
 
     /// <summary>第3しきい値である深海深度を取得・設定</summary>
     public float DeepDepth { get; set; }
     /// <summary>深海深度の色（"#RRGGBB" 形式）を取得・設定</summary>
-    public string DeepColor { get; set; } = "#000000";
+    public string DeepColor { get; set; } = ColorConstants.DEFAULT_CONTOUR_COLOR;
 
     /// <summary>コンストラクタ</summary>
     /// <param name="safetyDepth">第1しきい値である安全深度</param>
