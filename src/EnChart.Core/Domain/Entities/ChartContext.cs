@@ -392,9 +392,9 @@ public class ChartContext : IChartContext, IDisposable, IChartContext_Internal, 
     {
         ThrowIfDisposed();
         using var colorHandle = color.CreateHandle();
-        bool boolCalcType = (short)calcType != 0;
+        bool calcArea = (short)calcType != 0;
         bool isCircle = calcType == CalcType.CircleArea;
-        return NativeEncUtil.CalBegin(_wrapper.GetHandle(), x, y, colorHandle.Pointer, (short)unit, textSize, textColor, boolCalcType, isCircle, showRect);
+        return NativeEncUtil.CalBegin(_wrapper.GetHandle(), x, y, colorHandle.Pointer, (short)unit, textSize, textColor, calcArea, isCircle, showRect);
     }
 
     public bool CalMove(int x, int y)
