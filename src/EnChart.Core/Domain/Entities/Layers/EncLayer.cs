@@ -1064,13 +1064,13 @@ namespace EnChart.Core.Domain.Entities.Layers
             // 调用底层原始方法
             if (NativeEncLayerObj.GetValueDonut(_handle, id,
                 out double lon, out double lat,
-                out float rad1, out float rad2,
+                out float radInner, out float radOuter,
                 out float start, out float sweep))
             {
                 // 封装为值类型对象
                 data.Center = new LatLng(lat, lon);
-                data.InnerRadius = rad1;
-                data.OuterRadius = rad2;
+                data.InnerRadius = radInner;
+                data.OuterRadius = radOuter;
                 data.StartAngle = start;
                 data.SweepAngle = sweep;
                 return true;
