@@ -715,8 +715,7 @@ namespace EnChart.Core.Domain.Entities.Layers
             if (_disposed || _handle == null || _handle.IsInvalid)
                 return null;
 
-            var topo = NativeEncLayerObj.GetTopo(_handle,id);
-            return topo;
+            return NativeEncLayerObj.GetTopo(_handle,id);
         }
         /// <summary>
         /// 获取椭圆坐标值

@@ -28,9 +28,8 @@ namespace EnChart.Core.Domain.Entities.Layers
             uint dueTime = 1000, int numPoints = 10, EncPaint? color = null)
         {
             if (_handle is null || _handle.IsInvalid) throw new InvalidOperationException("Layer not initialized");
-            var h = _handle;
             using var c = color?.CreateHandle();
-            return NativeEncSymbolLayer.SetTrackInfo(h, type, view, dueTime, numPoints, c);
+            return NativeEncSymbolLayer.SetTrackInfo(_handle, type, view, dueTime, numPoints, c);
         }
 
         public bool RemoveTrackInfo(uint id)
@@ -61,8 +60,7 @@ namespace EnChart.Core.Domain.Entities.Layers
             float width = 1.0f, bool showDirection = false, bool showOpposite = false, bool isShow = true)
         {
             if (_handle is null || _handle.IsInvalid) throw new InvalidOperationException("Layer not initialized");
-            var h = _handle;
-            return NativeEncSymbolLayer.SetVslineInfo(h, type.GetValueOrDefault(),
+            return NativeEncSymbolLayer.SetVslineInfo(_handle, type.GetValueOrDefault(),
                 lineType != TrackLineType.Vector, rep, color, width, showDirection, showOpposite, isShow);
         }
 
@@ -87,9 +85,8 @@ namespace EnChart.Core.Domain.Entities.Layers
             bool isShow = true, bool isSelectable = true, bool isRotatable = true)
         {
             if (_handle is null || _handle.IsInvalid) throw new InvalidOperationException("Layer not initialized");
-            var h = _handle;
             var offset = centerOffset.GetValueOrDefault(ScreenOffset.Auto);
-            return NativeEncSymbolLayer.AddSymbol(h, symbolFile, position.Lon, position.Lat, trackType, speed, course,
+            return NativeEncSymbolLayer.AddSymbol(_handle, symbolFile, position.Lon, position.Lat, trackType, speed, course,
                 heading, offset.X, offset.Y, id, isShow, isSelectable, isRotatable);
         }
 
@@ -110,12 +107,11 @@ namespace EnChart.Core.Domain.Entities.Layers
             bool isShow = true)
         {
             if (_handle is null || _handle.IsInvalid) throw new InvalidOperationException("Layer not initialized");
-            var h = _handle;
             var s = size.GetValueOrDefault(PixelSize.Auto);
             var c = paint?.CreateHandle();
             try
             {
-                return NativeEncSymbolLayer.SetSymbolExtStyle(h, id, (short)extStyle, c, s.Width, s.Height,
+                return NativeEncSymbolLayer.SetSymbolExtStyle(_handle, id, (short)extStyle, c, s.Width, s.Height,
                     scale, isShow);
             }
             finally
