@@ -28,8 +28,8 @@ namespace EnChart.Core.Domain.Entities.Layers
             uint dueTime = 1000, int numPoints = 10, EncPaint? color = null)
         {
             if (_handle is null || _handle.IsInvalid) throw new InvalidOperationException("Layer not initialized");
-            using var c = color?.CreateHandle();
-            return NativeEncSymbolLayer.SetTrackInfo(_handle, type, view, dueTime, numPoints, c);
+            using var paintHandle = color?.CreateHandle();
+            return NativeEncSymbolLayer.SetTrackInfo(_handle, type, view, dueTime, numPoints, paintHandle);
         }
 
         public bool RemoveTrackInfo(uint id)
@@ -107,16 +107,16 @@ namespace EnChart.Core.Domain.Entities.Layers
             bool isShow = true)
         {
             if (_handle is null || _handle.IsInvalid) throw new InvalidOperationException("Layer not initialized");
-            var s = size.GetValueOrDefault(PixelSize.Auto);
-            var c = paint?.CreateHandle();
+            var symbolSize = size.GetValueOrDefault(PixelSize.Auto);
+            var paintHandle = paint?.CreateHandle();
             try
             {
-                return NativeEncSymbolLayer.SetSymbolExtStyle(_handle, id, (short)extStyle, c, s.Width, s.Height,
+                return NativeEncSymbolLayer.SetSymbolExtStyle(_handle, id, (short)extStyle, paintHandle, symbolSize.Width, symbolSize.Height,
                     scale, isShow);
             }
             finally
             {
-                c?.Dispose();
+                paintHandle?.Dispose();
             }
         }
 
