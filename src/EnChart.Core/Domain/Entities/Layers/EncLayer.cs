@@ -920,7 +920,7 @@ namespace EnChart.Core.Domain.Entities.Layers
             if (_disposed || _handle == null || _handle.IsInvalid)
                 return false;
             using var colorHandle = paint.CreateHandle();
-            return NativeEncLayerObj.SetColor(_handle, id, (nint)colorHandle);
+            return NativeEncLayerObj.SetColor(_handle, id, colorHandle);
            
         }
 

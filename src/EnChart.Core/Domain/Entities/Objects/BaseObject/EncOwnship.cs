@@ -160,7 +160,7 @@ namespace EnChart.Core.Domain.Entities.Objects.BaseObject
                 builder.Append(", ");
             }
             builder.Append("Symbol = ");
-            builder.Append((object?)Symbol);
+            builder.Append(Symbol);
             builder.Append(", Position = ");
             builder.Append(Position.ToString());
             builder.Append(", Size = ");

@@ -111,7 +111,7 @@ public record EncPath : EncObject
             builder.Append(", ");
         }
         builder.Append("Edges = ");
-        builder.Append((object?)Edges);
+        builder.Append(Edges);
         builder.Append(", OffsetL = ");
         builder.Append(OffsetL.ToString());
         builder.Append(", OffsetR = ");
@@ -119,9 +119,9 @@ public record EncPath : EncObject
         builder.Append(", IntervalUnit = ");
         builder.Append(IntervalUnit.ToString());
         builder.Append(", IntervalLPaint = ");
-        builder.Append((object?)IntervalLPaint);
+        builder.Append(IntervalLPaint);
         builder.Append(", IntervalRPaint = ");
-        builder.Append((object?)IntervalRPaint);
+        builder.Append(IntervalRPaint);
         return true;
     }
 

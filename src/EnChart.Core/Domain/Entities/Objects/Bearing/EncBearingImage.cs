@@ -110,7 +110,7 @@ public record EncBearingImage : EncObject
     protected override bool PrintMembers(StringBuilder builder)
     {
         if (base.PrintMembers(builder)) builder.Append(", ");
-        builder.Append("Image = "); builder.Append((object?)this.Image);
+        builder.Append("Image = "); builder.Append(this.Image);
         builder.Append(", Bearing = "); builder.Append(this.Bearing.ToString());
         builder.Append(", Distance = "); builder.Append(this.Distance.ToString());
         builder.Append(", Width = "); builder.Append(this.Width.ToString());
@@ -128,7 +128,7 @@ public record EncBearingImage : EncObject
     /// <inheritdoc />
     public virtual bool Equals(EncBearingImage? other)
     {
-        return (object)this == other || (base.Equals((EncObject?)other) && EqualityComparer<string>.Default.Equals(_image, other._image) && EqualityComparer<double>.Default.Equals(_bearing, other._bearing) && EqualityComparer<double>.Default.Equals(_distance, other._distance) && EqualityComparer<int>.Default.Equals(_width, other._width) && EqualityComparer<int>.Default.Equals(_height, other._height) && EqualityComparer<UnitType>.Default.Equals(_unit, other._unit));
+        return (object)this == other || (base.Equals(other) && EqualityComparer<string>.Default.Equals(_image, other._image) && EqualityComparer<double>.Default.Equals(_bearing, other._bearing) && EqualityComparer<double>.Default.Equals(_distance, other._distance) && EqualityComparer<int>.Default.Equals(_width, other._width) && EqualityComparer<int>.Default.Equals(_height, other._height) && EqualityComparer<UnitType>.Default.Equals(_unit, other._unit));
     }
     
     [SetsRequiredMembers]

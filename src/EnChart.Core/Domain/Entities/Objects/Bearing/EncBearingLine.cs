@@ -165,7 +165,7 @@ public record EncBearingLine : EncObject
     /// <inheritdoc />
     public virtual bool Equals(EncBearingLine? other)
     {
-        return (object)this == other || (base.Equals((EncObject?)other) && EqualityComparer<double>.Default.Equals(_startBearing, other._startBearing) && EqualityComparer<double>.Default.Equals(_endBearing, other._endBearing) && EqualityComparer<double>.Default.Equals(_startDistance, other._startDistance) && EqualityComparer<double>.Default.Equals(_endDistance, other._endDistance) && EqualityComparer<UnitType>.Default.Equals(_unit, other._unit) && EqualityComparer<bool>.Default.Equals(_isArrowFilled, other._isArrowFilled) && EqualityComparer<bool>.Default.Equals(_isStartArrow, other._isStartArrow) && EqualityComparer<bool>.Default.Equals(_isEndArrow, other._isEndArrow) && EqualityComparer<float>.Default.Equals(_arrowHeadSize, other._arrowHeadSize));
+        return (object)this == other || (base.Equals(other) && EqualityComparer<double>.Default.Equals(_startBearing, other._startBearing) && EqualityComparer<double>.Default.Equals(_endBearing, other._endBearing) && EqualityComparer<double>.Default.Equals(_startDistance, other._startDistance) && EqualityComparer<double>.Default.Equals(_endDistance, other._endDistance) && EqualityComparer<UnitType>.Default.Equals(_unit, other._unit) && EqualityComparer<bool>.Default.Equals(_isArrowFilled, other._isArrowFilled) && EqualityComparer<bool>.Default.Equals(_isStartArrow, other._isStartArrow) && EqualityComparer<bool>.Default.Equals(_isEndArrow, other._isEndArrow) && EqualityComparer<float>.Default.Equals(_arrowHeadSize, other._arrowHeadSize));
     }
     
     [SetsRequiredMembers]

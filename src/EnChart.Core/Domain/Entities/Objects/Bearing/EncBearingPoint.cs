@@ -123,7 +123,7 @@ public record EncBearingPoint : EncObject
     /// <inheritdoc />
     public virtual bool Equals(EncBearingPoint? other)
     {
-        return (object)this == other || (base.Equals((EncObject?)other) && EqualityComparer<double>.Default.Equals(_bearing, other._bearing) && EqualityComparer<double>.Default.Equals(_distance, other._distance) && EqualityComparer<PointExtStyle>.Default.Equals(_pointType, other._pointType) && EqualityComparer<float>.Default.Equals(_size, other._size) && EqualityComparer<UnitType>.Default.Equals(_unit, other._unit));
+        return (object)this == other || (base.Equals(other) && EqualityComparer<double>.Default.Equals(_bearing, other._bearing) && EqualityComparer<double>.Default.Equals(_distance, other._distance) && EqualityComparer<PointExtStyle>.Default.Equals(_pointType, other._pointType) && EqualityComparer<float>.Default.Equals(_size, other._size) && EqualityComparer<UnitType>.Default.Equals(_unit, other._unit));
     }
     
     [SetsRequiredMembers]

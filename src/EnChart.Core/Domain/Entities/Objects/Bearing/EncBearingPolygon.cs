@@ -82,7 +82,7 @@ public record EncBearingPolygon : EncObject
     protected override bool PrintMembers(StringBuilder builder)
     {
         if (base.PrintMembers(builder)) builder.Append(", ");
-        builder.Append("Points = "); builder.Append((object?)this.Points);
+        builder.Append("Points = "); builder.Append(this.Points);
         builder.Append(", Unit = "); builder.Append(this.Unit.ToString());
         return true;
     }
@@ -96,7 +96,7 @@ public record EncBearingPolygon : EncObject
     /// <inheritdoc />
     public virtual bool Equals(EncBearingPolygon? other)
     {
-        return (object)this == other || (base.Equals((EncObject?)other) && EqualityComparer<BearingDistance[]>.Default.Equals(_points, other._points) && EqualityComparer<UnitType>.Default.Equals(_unit, other._unit));
+        return (object)this == other || (base.Equals(other) && EqualityComparer<BearingDistance[]>.Default.Equals(_points, other._points) && EqualityComparer<UnitType>.Default.Equals(_unit, other._unit));
     }
     
     [SetsRequiredMembers]

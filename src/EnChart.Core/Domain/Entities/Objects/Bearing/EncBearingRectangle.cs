@@ -96,7 +96,7 @@ public record EncBearingRectangle : EncObject
         return (int)hashCode;
     }
     public virtual bool Equals(EncBearingRectangle? other)
-        => (object)this == other || (base.Equals((EncObject?)other)
+        => (object)this == other || (base.Equals(other)
                              && System.Collections.Generic.EqualityComparer<BearingDistance>.Default.Equals(this.LeftTop, other.LeftTop)
                              && System.Collections.Generic.EqualityComparer<BearingDistance>.Default.Equals(this.RightBottom, other.RightBottom)
                              && System.Collections.Generic.EqualityComparer<float>.Default.Equals(this.RotateAngle, other.RotateAngle)

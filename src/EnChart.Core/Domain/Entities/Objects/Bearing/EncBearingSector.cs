@@ -152,7 +152,7 @@ public record EncBearingSector : EncObject
         return (int)hashCode;
     }
     public virtual bool Equals(EncBearingSector? other)
-        => (object)this == other || (base.Equals((EncObject?)other)
+        => (object)this == other || (base.Equals(other)
                              && System.Collections.Generic.EqualityComparer<double>.Default.Equals(this.Bearing, other.Bearing)
                              && System.Collections.Generic.EqualityComparer<double>.Default.Equals(this.Distance, other.Distance)
                              && System.Collections.Generic.EqualityComparer<float>.Default.Equals(this.Radius, other.Radius)

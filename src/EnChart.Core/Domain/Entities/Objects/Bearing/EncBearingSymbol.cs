@@ -220,7 +220,7 @@ public record EncBearingSymbol : EncObject
         return (int)hashCode;
     }
     public virtual bool Equals(EncBearingSymbol? other)
-        => (object)this == other || (base.Equals((EncObject?)other)
+        => (object)this == other || (base.Equals(other)
                              && System.Collections.Generic.EqualityComparer<string>.Default.Equals(this.Symbol, other.Symbol)
                              && System.Collections.Generic.EqualityComparer<int>.Default.Equals(this.Width, other.Width)
                              && System.Collections.Generic.EqualityComparer<int>.Default.Equals(this.Height, other.Height)
