@@ -34,12 +34,12 @@ namespace EnChart.Core.Domain.Entities
         /// <summary>
         /// 좌표중심 경도
         /// </summary>
-        public double CenterLongitude { get; set; } = 127.0;
+        public double CenterLongitude { get; set; } = CoordinateConstants.DEFAULT_LONGITUDE;
 
         /// <summary>
         /// 좌표중심 위도
         /// </summary>
-        public double CenterLatitude { get; set; } = 34.0;
+        public double CenterLatitude { get; set; } = CoordinateConstants.DEFAULT_LATITUDE;
 
         /// <summary>
         /// 축척 (1:Scale)

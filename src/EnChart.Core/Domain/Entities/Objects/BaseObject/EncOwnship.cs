@@ -22,7 +22,7 @@ namespace EnChart.Core.Domain.Entities.Objects.BaseObject
         public string Symbol { get => _symbol; set => _symbol = value; }
 
 
-        private LatLng _position = new LatLng(34, 127);
+        private LatLng _position = new LatLng(CoordinateConstants.DEFAULT_LATITUDE, CoordinateConstants.DEFAULT_LONGITUDE);
         /// <summary>
         /// Get or set the position of this object. It is a pair of Latitude, Longitude.
         /// </summary>

@@ -24,7 +24,7 @@ public record EncStream : EncObject
     private byte[] _imageData = [];
     private int _imageWidth = -1;
     private int _imageHeight = -1;
-    private LatLng _position = new(34.0, 127.0);
+    private LatLng _position = new(CoordinateConstants.DEFAULT_LATITUDE, CoordinateConstants.DEFAULT_LONGITUDE);
     private ImageType _imageType = ImageType.argb;
     private int _width = -1;
     private int _height = -1;

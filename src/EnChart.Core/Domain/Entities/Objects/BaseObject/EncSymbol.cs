@@ -17,7 +17,7 @@ namespace EnChart.Core.Domain.Entities.Objects.BaseObject;
 public record EncSymbol : EncObject
 {
     private string _symbol;
-    private LatLng _position = new(34.0, 127.0);
+    private LatLng _position = new(CoordinateConstants.DEFAULT_LATITUDE, CoordinateConstants.DEFAULT_LONGITUDE);
     private PixelSize _size = PixelSize.Auto;
     private TrackType _trackType;
     private float _speed;
