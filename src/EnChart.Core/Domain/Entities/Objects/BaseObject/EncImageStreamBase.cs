@@ -139,7 +139,7 @@ namespace EnChart.Core.Domain.Entities.Objects.BaseObject
             // 拷贝持有自己的图像数据副本，各自释放
             if (original._buf != nint.Zero)
             {
-                var bytes = new byte[ImageWidth * ImageHeight * (ImageType is ImageType.bgr or ImageType.rgb ? 3 : 4)];
+                var bytes = new byte[ImageWidth * ImageHeight * (ImageType is ImageType.bgr or ImageType.rgb ? RenderingConstants.BYTES_PER_PIXEL_RGB : RenderingConstants.BYTES_PER_PIXEL_ARGB)];
                 Marshal.Copy(original._buf, bytes, 0, bytes.Length);
                 SetImage(bytes, ImageWidth, ImageHeight, ImageType);
             }
