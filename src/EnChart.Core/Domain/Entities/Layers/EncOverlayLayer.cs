@@ -129,11 +129,11 @@ namespace EnChart.Core.Domain.Entities.Layers
                            short coordType = 0,
                            bool showDecimal = true,
                            bool showZone = true,
-                           short precision = 5,
+                           short precision = OverlayConstants.DEFAULT_PRECISION,
                            bool showBlock = true,
                            bool showGradiation = true,
-                           short gradiationCount = 5,
-                           short gradiationSize = 8)
+                           short gradiationCount = OverlayConstants.DEFAULT_GRADUATION_COUNT,
+                           short gradiationSize = OverlayConstants.DEFAULT_GRADUATION_SIZE)
         {
             if (_handle == null || _handle.IsInvalid)
             {
@@ -165,8 +165,8 @@ namespace EnChart.Core.Domain.Entities.Layers
         /// <param name="color">Color attribute</param>
         /// <param name="isShow">Show attribute</param>
         /// <returns>Success: Object ID, Failure: 0xFFFFFFFF</returns>
-        public uint AddRangeCircle(short count = 8,
-                                            float distance = 400,
+        public uint AddRangeCircle(short count = OverlayConstants.DEFAULT_RANGE_CIRCLE_COUNT,
+                                            float distance = DistanceConstants.DEFAULT_RANGE_DISTANCE,
                                             UnitType unit = UnitType.M,
                                             uint id = 0,
                                             bool fromOwnship = true,
@@ -206,8 +206,8 @@ namespace EnChart.Core.Domain.Entities.Layers
         /// <returns>Success: Object ID, Failure: 0xFFFFFFFF</returns>
         public uint AddRangeCircle(double lon,
                                             double lat,
-                                            short count = 8,
-                                            float distance = 400,
+                                            short count = OverlayConstants.DEFAULT_RANGE_CIRCLE_COUNT,
+                                            float distance = DistanceConstants.DEFAULT_RANGE_DISTANCE,
                                             UnitType unit = UnitType.M,
                                             uint id = 0,
                                             bool showText = true,
@@ -247,7 +247,7 @@ namespace EnChart.Core.Domain.Entities.Layers
         /// <returns>1: Success, 0: Failure</returns>
         public bool SetRangeCircleExtStyle(uint id,
                                               float startAngle = 0,
-                                              float sweepAngle = 360,
+                                              float sweepAngle = OverlayConstants.FULL_ROTATION_DEGREES,
                                               short azimuthAngleCount = 15,
                                               float innerRadius = 0,
                                               EncPaint? paint = null,
@@ -353,8 +353,8 @@ namespace EnChart.Core.Domain.Entities.Layers
         /// <param name="color">Color attribute</param>
         /// <param name="isShow">Show attribute</param>
         /// <returns>Success: Object ID, Failure: 0xFFFFFFFF</returns>
-        public uint AddRangeSector(float startAngle, float sweepAngle, short count = 8,
-                                   float distance = 400,
+        public uint AddRangeSector(float startAngle, float sweepAngle, short count = OverlayConstants.DEFAULT_RANGE_CIRCLE_COUNT,
+                                   float distance = DistanceConstants.DEFAULT_RANGE_DISTANCE,
                                    UnitType unit = UnitType.M,
                                    uint id = 0,
                                    bool fromOwnship = true,
@@ -400,8 +400,8 @@ namespace EnChart.Core.Domain.Entities.Layers
                                    double lat,
                                    float startAngle,
                                    float sweepAngle,
-                                   short count = 8,
-                                   float distance = 400,
+                                   short count = OverlayConstants.DEFAULT_RANGE_CIRCLE_COUNT,
+                                   float distance = DistanceConstants.DEFAULT_RANGE_DISTANCE,
                                    UnitType unit = UnitType.M,
                                    uint id = 0,
                                    bool showText = true,
