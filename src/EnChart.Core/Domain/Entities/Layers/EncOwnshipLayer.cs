@@ -54,7 +54,7 @@ namespace EnChart.Core.Domain.Entities.Layers
         /// <param name="isShow">Show attribute</param>
         /// <returns>true: Success, false: Failure</returns>
         public bool SetTrackInfo(TrackViewMode view = TrackViewMode.Point,
-                                 uint dueTime = 1000,
+                                 uint dueTime = TimeConstants.DEFAULT_TRACK_SAVE_INTERVAL_MS,
                                  int numPoints = 10,
                                  EncPaint? color = null,
                                  bool isShow = false)
@@ -103,7 +103,7 @@ namespace EnChart.Core.Domain.Entities.Layers
         public bool SetVslineInfo(TrackLineType? lineType,
                                   uint rep = 1,
                                   uint color = 0xFFFF0000,
-                                  float width = 1.0f,
+                                  float width = StyleConstants.DEFAULT_STROKE_WIDTH,
                                   bool showDirection = false,
                                   bool showOpposite = false,
                                   bool isShow = true)
@@ -245,7 +245,7 @@ namespace EnChart.Core.Domain.Entities.Layers
         /// <param name="width">Line width</param>
         /// <param name="pivot">Pivot position. NaN uses the positio of current own-ship</param>
         /// <returns>True: Success, False: Failure</returns>
-        public bool AddBearingCursor(uint color = 0xFFFF0000, float width = 1.0f,
+        public bool AddBearingCursor(uint color = 0xFFFF0000, float width = StyleConstants.DEFAULT_STROKE_WIDTH,
                                      LatLng? pivot = null)
         {
             if (_handle == null || _handle.IsInvalid)
@@ -268,9 +268,9 @@ namespace EnChart.Core.Domain.Entities.Layers
         /// <param name="trail">Sector alpha values (trail effect). 0.0 ~ 1.0</param>
         /// <param name="isShow">Display</param>
         /// <returns>Success: Object ID, Failure: UInt32.MaxValue</returns>
-        public ulong AddRadar(float range = 10000.0f, UnitType unit = UnitType.M,
+        public ulong AddRadar(float range = DistanceConstants.DEFAULT_RADAR_DETECTION_RANGE, UnitType unit = UnitType.M,
                               ushort cycle = 2500, ulong id = uint.MaxValue,
-                              float trail = 0.5f, bool isShow = true)
+                              float trail = OverlayConstants.DEFAULT_TRAIL_RATIO, bool isShow = true)
         {
             if (_handle == null || _handle.IsInvalid)
             {

@@ -25,7 +25,7 @@ namespace EnChart.Core.Domain.Entities.Layers
         /// <param name="dueTime">时间标签</param>
         /// <param name="numPoints">拖尾点</param>
         public bool SetTrackInfo(TrackType type = TrackType.Surface, TrackViewMode view = TrackViewMode.Point,
-            uint dueTime = 1000, int numPoints = 10, EncPaint? color = null)
+            uint dueTime = TimeConstants.DEFAULT_TRACK_SAVE_INTERVAL_MS, int numPoints = 10, EncPaint? color = null)
         {
             if (_handle is null || _handle.IsInvalid) throw new InvalidOperationException("Layer not initialized");
             using var paintHandle = color?.CreateHandle();
@@ -57,7 +57,7 @@ namespace EnChart.Core.Domain.Entities.Layers
         }
 
         public bool SetVslineInfo(TrackType? type, TrackLineType? lineType, uint rep = 1, uint color = 0xFFFF0000,
-            float width = 1.0f, bool showDirection = false, bool showOpposite = false, bool isShow = true)
+            float width = StyleConstants.DEFAULT_STROKE_WIDTH, bool showDirection = false, bool showOpposite = false, bool isShow = true)
         {
             if (_handle is null || _handle.IsInvalid) throw new InvalidOperationException("Layer not initialized");
             return NativeEncSymbolLayer.SetVslineInfo(_handle, type.GetValueOrDefault(),
@@ -103,7 +103,7 @@ namespace EnChart.Core.Domain.Entities.Layers
         }
 
         public bool SetSymbolExt(uint id, SymbolExtStyle extStyle, EncPaint? paint = null, PixelSize? size = default,
-            float scale = 1f,
+            float scale = StyleConstants.DEFAULT_SCALE,
             bool isShow = true)
         {
             if (_handle is null || _handle.IsInvalid) throw new InvalidOperationException("Layer not initialized");
