@@ -42,7 +42,7 @@ namespace EnChart.Core.Domain.Entities.Layers
         /// <returns>Success: Object ID, Failure: UInt32.MaxValue</returns>
         public uint AddShape(string shapeFile,
                              string? epsg = null,
-                             int simplify = 5000,
+                             int simplify = OverlayConstants.DEFAULT_SIMPLIFY_LEVEL,
                              uint id = uint.MaxValue,
                              EncPaint? color = null,
                              bool isShow = true)
@@ -75,7 +75,7 @@ namespace EnChart.Core.Domain.Entities.Layers
                              string? epsg = null,
                              int nameField = -1,
                              TextEncoding textType = TextEncoding.UTF8,
-                             int simplify = 5000,
+                             int simplify = OverlayConstants.DEFAULT_SIMPLIFY_LEVEL,
                              uint id = uint.MaxValue,
                              short textSize = 0,
                              uint textColor = 0xFF000000,
@@ -146,7 +146,7 @@ namespace EnChart.Core.Domain.Entities.Layers
         /// <returns>Success: Object handle, Failure: Zero pointer</returns>
         public nint MakeShape(string shapeFile,
                               string? epsg = null,
-                              int simplify = 5000,
+                              int simplify = OverlayConstants.DEFAULT_SIMPLIFY_LEVEL,
                               uint id = 0,
                               EncPaint? color = null,
                               bool show = true)
@@ -179,7 +179,7 @@ namespace EnChart.Core.Domain.Entities.Layers
                              string? epsg = null,
                              int nameField = -1,
                              TextEncoding textType = TextEncoding.UTF8,
-                             int simplify = 5000,
+                             int simplify = OverlayConstants.DEFAULT_SIMPLIFY_LEVEL,
                              uint id = 0,
                              short textSize = 0,
                              uint textColor = 0xFF000000,
