@@ -645,7 +645,7 @@ namespace EnChart.Core.Domain.Entities.Layers
         /// <param name="show">显示与隐藏</param>
         /// <returns></returns>
         public uint AddLabel(uint ownerId, string label, int index = 0, int order = -1, Int16 textType = 0,
-                Int16 position = 0, Int16 textSize = 0, uint textColor = 0xFF000000u,
+                Int16 position = 0, Int16 textSize = 0, uint textColor = ColorConstants.DEFAULT_TEXT_COLOR,
                 EncPaint? backgroundColor = null, bool show =true)
         {
             // 检查状态

@@ -70,7 +70,7 @@ namespace EnChart.Core.Domain.Entities.Layers
                               TextEncoding encoding = TextEncoding.UTF8,
                               TextPosition position = TextPosition.MIDDLE,
                               short fontSize = 12,
-                              uint textColor = 0xFF000000)
+                              uint textColor = ColorConstants.DEFAULT_TEXT_COLOR)
         {
             if (_disposed || _layerHandle.IsInvalid)
             {

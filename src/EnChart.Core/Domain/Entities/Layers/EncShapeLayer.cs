@@ -78,7 +78,7 @@ namespace EnChart.Core.Domain.Entities.Layers
                              int simplify = OverlayConstants.DEFAULT_SIMPLIFY_LEVEL,
                              uint id = uint.MaxValue,
                              short textSize = 0,
-                             uint textColor = 0xFF000000,
+                             uint textColor = ColorConstants.DEFAULT_TEXT_COLOR,
                              EncPaint? backgroundColor = null,
                              bool isShow = true)
         {
@@ -182,7 +182,7 @@ namespace EnChart.Core.Domain.Entities.Layers
                              int simplify = OverlayConstants.DEFAULT_SIMPLIFY_LEVEL,
                              uint id = 0,
                              short textSize = 0,
-                             uint textColor = 0xFF000000,
+                             uint textColor = ColorConstants.DEFAULT_TEXT_COLOR,
                              EncPaint? backgroundColor = null,
                              bool show = true)
         {

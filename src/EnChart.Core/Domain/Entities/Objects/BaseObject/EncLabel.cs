@@ -43,7 +43,7 @@ namespace EnChart.Core.Domain.Entities.Objects.BaseObject
         /// 文本颜色
         /// </summary>
         [JsonPropertyName("textColor")]
-        public string TextColor { set; get; } = "#000000"; //默认黑色
+        public string TextColor { set; get; } = ColorConstants.BLACK_HEX; //默认黑色
         /// <summary>
         /// 文本索引，默认0
         /// </summary>
