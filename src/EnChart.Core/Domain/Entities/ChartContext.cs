@@ -137,7 +137,7 @@ public class ChartContext : IChartContext, IDisposable, IChartContext_Internal, 
         return true;
     }
 
-    public bool SetAutoUpdate(bool isEnabled, ulong cycleMillis = 100)
+    public bool SetAutoUpdate(bool isEnabled, ulong cycleMillis = TimeConstants.DEFAULT_RENDER_CYCLE_MS)
     {
         ThrowIfDisposed();
         _wrapper.SetAutoUpdate(isEnabled ? (uint)cycleMillis : uint.MaxValue);

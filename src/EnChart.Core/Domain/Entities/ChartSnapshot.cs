@@ -169,7 +169,7 @@ namespace EnChart.Core.Domain.Entities
         /// <summary>
         /// 나침원 반경
         /// </summary>
-        public float CompassRadius { get; set; } = 30.0f;
+        public float CompassRadius { get; set; } = CompassConstants.DEFAULT_RADIUS;
 
         /// <summary>
         /// 나침원 색상
