@@ -34,12 +34,12 @@ namespace EnChart.Core.Domain.Entities
         /// <summary>
         /// 좌표중심 경도
         /// </summary>
-        public double CenterLongitude { get; set; } = 127.0;
+        public double CenterLongitude { get; set; } = CoordinateConstants.DEFAULT_LONGITUDE;
 
         /// <summary>
         /// 좌표중심 위도
         /// </summary>
-        public double CenterLatitude { get; set; } = 34.0;
+        public double CenterLatitude { get; set; } = CoordinateConstants.DEFAULT_LATITUDE;
 
         /// <summary>
         /// 축척 (1:Scale)
@@ -169,7 +169,7 @@ namespace EnChart.Core.Domain.Entities
         /// <summary>
         /// 나침원 반경
         /// </summary>
-        public float CompassRadius { get; set; } = 30.0f;
+        public float CompassRadius { get; set; } = CompassConstants.DEFAULT_RADIUS;
 
         /// <summary>
         /// 나침원 색상

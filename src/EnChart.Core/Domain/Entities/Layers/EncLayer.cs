@@ -645,7 +645,7 @@ namespace EnChart.Core.Domain.Entities.Layers
         /// <param name="show">显示与隐藏</param>
         /// <returns></returns>
         public uint AddLabel(uint ownerId, string label, int index = 0, int order = -1, Int16 textType = 0,
-                Int16 position = 0, Int16 textSize = 0, uint textColor = 0xFF000000u,
+                Int16 position = 0, Int16 textSize = 0, uint textColor = ColorConstants.DEFAULT_TEXT_COLOR,
                 EncPaint? backgroundColor = null, bool show =true)
         {
             // 检查状态
@@ -715,8 +715,7 @@ namespace EnChart.Core.Domain.Entities.Layers
             if (_disposed || _handle == null || _handle.IsInvalid)
                 return null;
 
-            var topo = NativeEncLayerObj.GetTopo(_handle,id);
-            return topo;
+            return NativeEncLayerObj.GetTopo(_handle,id);
         }
         /// <summary>
         /// 获取椭圆坐标值
@@ -921,7 +920,7 @@ namespace EnChart.Core.Domain.Entities.Layers
             if (_disposed || _handle == null || _handle.IsInvalid)
                 return false;
             using var colorHandle = paint.CreateHandle();
-            return NativeEncLayerObj.SetColor(_handle, id, (nint)colorHandle);
+            return NativeEncLayerObj.SetColor(_handle, id, colorHandle);
            
         }
 
@@ -1064,13 +1063,13 @@ namespace EnChart.Core.Domain.Entities.Layers
             // 调用底层原始方法
             if (NativeEncLayerObj.GetValueDonut(_handle, id,
                 out double lon, out double lat,
-                out float rad1, out float rad2,
+                out float radInner, out float radOuter,
                 out float start, out float sweep))
             {
                 // 封装为值类型对象
                 data.Center = new LatLng(lat, lon);
-                data.InnerRadius = rad1;
-                data.OuterRadius = rad2;
+                data.InnerRadius = radInner;
+                data.OuterRadius = radOuter;
                 data.StartAngle = start;
                 data.SweepAngle = sweep;
                 return true;

@@ -25,12 +25,11 @@ namespace EnChart.Core.Domain.Entities.Layers
         /// <param name="dueTime">时间标签</param>
         /// <param name="numPoints">拖尾点</param>
         public bool SetTrackInfo(TrackType type = TrackType.Surface, TrackViewMode view = TrackViewMode.Point,
-            uint dueTime = 1000, int numPoints = 10, EncPaint? color = null)
+            uint dueTime = TimeConstants.DEFAULT_TRACK_SAVE_INTERVAL_MS, int numPoints = 10, EncPaint? color = null)
         {
             if (_handle is null || _handle.IsInvalid) throw new InvalidOperationException("Layer not initialized");
-            var h = _handle;
-            using var c = color?.CreateHandle();
-            return NativeEncSymbolLayer.SetTrackInfo(h, type, view, dueTime, numPoints, c);
+            using var paintHandle = color?.CreateHandle();
+            return NativeEncSymbolLayer.SetTrackInfo(_handle, type, view, dueTime, numPoints, paintHandle);
         }
 
         public bool RemoveTrackInfo(uint id)
@@ -58,11 +57,10 @@ namespace EnChart.Core.Domain.Entities.Layers
         }
 
         public bool SetVslineInfo(TrackType? type, TrackLineType? lineType, uint rep = 1, uint color = 0xFFFF0000,
-            float width = 1.0f, bool showDirection = false, bool showOpposite = false, bool isShow = true)
+            float width = StyleConstants.DEFAULT_STROKE_WIDTH, bool showDirection = false, bool showOpposite = false, bool isShow = true)
         {
             if (_handle is null || _handle.IsInvalid) throw new InvalidOperationException("Layer not initialized");
-            var h = _handle;
-            return NativeEncSymbolLayer.SetVslineInfo(h, type.GetValueOrDefault(),
+            return NativeEncSymbolLayer.SetVslineInfo(_handle, type.GetValueOrDefault(),
                 lineType != TrackLineType.Vector, rep, color, width, showDirection, showOpposite, isShow);
         }
 
@@ -87,9 +85,8 @@ namespace EnChart.Core.Domain.Entities.Layers
             bool isShow = true, bool isSelectable = true, bool isRotatable = true)
         {
             if (_handle is null || _handle.IsInvalid) throw new InvalidOperationException("Layer not initialized");
-            var h = _handle;
             var offset = centerOffset.GetValueOrDefault(ScreenOffset.Auto);
-            return NativeEncSymbolLayer.AddSymbol(h, symbolFile, position.Lon, position.Lat, trackType, speed, course,
+            return NativeEncSymbolLayer.AddSymbol(_handle, symbolFile, position.Lon, position.Lat, trackType, speed, course,
                 heading, offset.X, offset.Y, id, isShow, isSelectable, isRotatable);
         }
 
@@ -106,21 +103,20 @@ namespace EnChart.Core.Domain.Entities.Layers
         }
 
         public bool SetSymbolExt(uint id, SymbolExtStyle extStyle, EncPaint? paint = null, PixelSize? size = default,
-            float scale = 1f,
+            float scale = StyleConstants.DEFAULT_SCALE,
             bool isShow = true)
         {
             if (_handle is null || _handle.IsInvalid) throw new InvalidOperationException("Layer not initialized");
-            var h = _handle;
-            var s = size.GetValueOrDefault(PixelSize.Auto);
-            var c = paint?.CreateHandle();
+            var symbolSize = size.GetValueOrDefault(PixelSize.Auto);
+            var paintHandle = paint?.CreateHandle();
             try
             {
-                return NativeEncSymbolLayer.SetSymbolExtStyle(h, id, (short)extStyle, c, s.Width, s.Height,
+                return NativeEncSymbolLayer.SetSymbolExtStyle(_handle, id, (short)extStyle, paintHandle, symbolSize.Width, symbolSize.Height,
                     scale, isShow);
             }
             finally
             {
-                c?.Dispose();
+                paintHandle?.Dispose();
             }
         }
 
