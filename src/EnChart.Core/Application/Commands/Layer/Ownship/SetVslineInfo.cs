@@ -27,11 +27,11 @@ public record SetVslineInfo : CommandBase
         {
             return;
         }
-        uint colucCode = string.IsNullOrEmpty(Color) ? 0xFFFF0000 : ColorUtil.HexToArgb(Color);
+        uint colorArgb = string.IsNullOrEmpty(Color) ? 0xFFFF0000 : ColorUtil.HexToArgb(Color);
         ownshipLayer.SetVslineInfo(
             LineType,
             Rep ?? 1,
-            colucCode,
+            colorArgb,
             Width ?? 1,
             ShowDirection ?? false,
             ShowOpposite ?? false,
