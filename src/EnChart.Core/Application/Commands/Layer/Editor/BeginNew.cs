@@ -67,10 +67,10 @@ public record BeginNew : CommandBase
 
         try
         {
-            var _ID = ID ?? uint.MaxValue;
-            var t = ObjectType ?? EnChart.Core.Shared.Constants.ObjType.Point;
+            var id = ID ?? uint.MaxValue;
+            var objectType = ObjectType ?? EnChart.Core.Shared.Constants.ObjType.Point;
 
-            var rc = editor.Begin(Point, t, paint, _ID);
+            var rc = editor.Begin(Point, objectType, paint, id);
             if (rc == 0)
             {
                 context.ReleaseEditor(LayerId);
