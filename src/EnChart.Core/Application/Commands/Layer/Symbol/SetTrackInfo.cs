@@ -59,14 +59,14 @@ public record SetTrackInfo : CommandBase
             return;
         }
 
-        EncPaint? track = null;
+        EncPaint? paint = null;
         if (!String.IsNullOrEmpty(Color))
         {
-            track = new EncPaint
+            paint = new EncPaint
             {
                 LineColor = Color,
             };
         }
-        layer.SetTrackInfo(TrackType ?? default, View ?? default, DueTime ?? 1000U, NumPoints ?? 10, track);
+        layer.SetTrackInfo(TrackType ?? default, View ?? default, DueTime ?? 1000U, NumPoints ?? 10, paint);
     }
 }
