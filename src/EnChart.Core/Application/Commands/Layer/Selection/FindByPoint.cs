@@ -41,8 +41,8 @@ namespace EnChart.Core.Application.Commands.Layer.Selection
                 throw new InvalidOperationException($"Layer not found: {LayerId}");
             }
 
-            uint ret = layer.FindObjectByPoint(Point.X, Point.Y, ObjectFilter);
-            if (ret == uint.MaxValue)
+            uint objectId = layer.FindObjectByPoint(Point.X, Point.Y, ObjectFilter);
+            if (objectId == uint.MaxValue)
             {
                 throw new InvalidOperationException("Object not found");
             }

@@ -41,7 +41,7 @@ namespace EnChart.Core.Application.Commands.Layer.Selection
                 throw new InvalidOperationException($"Layer not found: {LayerId}");
             }
 
-            uint retCount = layer.FindObjectsByRect(
+            uint foundCount = layer.FindObjectsByRect(
                 Rect.Left,
                 Rect.Top,
                 Rect.Right,
@@ -49,7 +49,7 @@ namespace EnChart.Core.Application.Commands.Layer.Selection
                 ObjectFilter,
                 out uint[] ids);
 
-            if (retCount == 0 || ids.Length == 0)
+            if (foundCount == 0 || ids.Length == 0)
             {
                 throw new InvalidOperationException("No objects found");
             }
