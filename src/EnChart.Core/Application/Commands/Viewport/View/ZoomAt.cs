@@ -4,6 +4,7 @@ using System.Text.Json.Serialization;
 using EnChart.Core.Application.Interfaces;
 using EnChart.Core.Domain.Interfaces;
 using EnChart.Core.Domain.ValueObjects;
+using EnChart.Core.Shared.Constants;
 
 public record ZoomAt : CommandBase, IPriorityCommand, IAutoUpdateCommand
 {
@@ -15,7 +16,7 @@ public record ZoomAt : CommandBase, IPriorityCommand, IAutoUpdateCommand
 
     public override void Execute(IChartContext context)
     {
-        int steps = Math.Abs(this.Delta) / 120;
+        int steps = Math.Abs(this.Delta) / InputConstants.STANDARD_WHEEL_DELTA;
         if (steps == 0 && this.Delta != 0) steps = 1;
 
         for (int i = 0; i < steps; i++)
