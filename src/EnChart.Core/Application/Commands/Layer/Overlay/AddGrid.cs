@@ -151,11 +151,11 @@ public record AddGrid : CommandBase
                 coordType: (short)(CoordType ?? 0),
                 showDecimal: ShowDecimal ?? true,
                 showZone: ShowZone ?? true,
-                precision: Precision ?? 5,
+                precision: Precision ?? OverlayConstants.DEFAULT_PRECISION,
                 showBlock: ShowBlock ?? true,
                 showGradiation: ShowGradiate ?? true,
-                gradiationCount: GradiateCount ?? 5,
-                gradiationSize: GradiateSize ?? 8);
+                gradiationCount: GradiateCount ?? OverlayConstants.DEFAULT_GRADUATION_COUNT,
+                gradiationSize: GradiateSize ?? OverlayConstants.DEFAULT_GRADUATION_SIZE);
         }
     }
 }
