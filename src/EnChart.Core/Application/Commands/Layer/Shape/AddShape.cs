@@ -3,6 +3,7 @@ using EnChart.Core.Domain.Entities.Layers;
 using EnChart.Core.Domain.Interfaces;
 using EnChart.Core.Domain.ValueObjects;
 using LayerType = EnChart.Core.Shared.Constants.LayerType;
+using OverlayConstants = EnChart.Core.Shared.Constants.OverlayConstants;
 
 namespace EnChart.Core.Application.Commands.Layer.Shape;
 
@@ -75,6 +76,6 @@ public record AddShape : CommandBase
                 LayerId is not null ? $"Shape layer not found: {LayerId}" : "No Shape layer found in context");
         }
 
-        layer.AddShape(ShapeFile, Epsg, Simplify ?? 5000, ID ?? UInt32.MaxValue, Color, IsShow ?? true);
+        layer.AddShape(ShapeFile, Epsg, Simplify ?? OverlayConstants.DEFAULT_SIMPLIFY_LEVEL, ID ?? UInt32.MaxValue, Color, IsShow ?? true);
     }
 }

@@ -108,7 +108,7 @@ namespace EnChart.Core.Application.Commands.Layer.Shape
                 Epsg,
                 NameField ?? -1,
                 TextType.GetValueOrDefault(),
-                Simplify ?? 5000,
+                Simplify ?? OverlayConstants.DEFAULT_SIMPLIFY_LEVEL,
                 ID ?? uint.MaxValue,
                 TextSize ?? 0,
                 textColorValue,
