@@ -75,11 +75,11 @@ public record AddRadar : CommandBase
         }
 
         layer.AddRadar(
-            Range ?? 10000,
+            Range ?? DistanceConstants.DEFAULT_RADAR_DETECTION_RANGE,
             Unit.GetValueOrDefault(),
             Cycle ?? 2500,
             ID ?? uint.MaxValue,
-            Trail ?? 0.5f,
+            Trail ?? OverlayConstants.DEFAULT_TRAIL_RATIO,
             IsShow ?? true
             );
     }
