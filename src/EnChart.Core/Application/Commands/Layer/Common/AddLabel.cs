@@ -84,7 +84,7 @@ public record AddLabel : CommandBase
         var layer = context.FindLayer(LayerId) as EncLayer;
         if (null != layer)
         {
-            uint textColor = string.IsNullOrEmpty(TextColor) ? 0xFF000000 : ColorUtil.HexToArgb(TextColor);
+            uint textColor = string.IsNullOrEmpty(TextColor) ? ColorConstants.DEFAULT_TEXT_COLOR : ColorUtil.HexToArgb(TextColor);
             layer.AddLabel(OwnerId, Label, Index ?? 0, Order ?? -1, (short)(TextType ?? default(TextEncoding)), 
                 (short)(Position ?? default(TextPosition)), TextSize ?? 0, textColor, BackgroundColor, IsShow ?? true);
         }

@@ -100,7 +100,7 @@ namespace EnChart.Core.Application.Commands.Layer.Shape
             // 텍스트 색상 변환
             uint textColorValue = !string.IsNullOrEmpty(TextColor)
                 ? ColorUtil.HexToArgb(TextColor)
-                : 0xFF000000; // 기본값: 검정
+                : ColorConstants.DEFAULT_TEXT_COLOR; // 기본값: 검정
 
             // Shape 객체 추가
             layer.AddShapeWithName(
