@@ -42,7 +42,7 @@ namespace EnChart.Core.Application.Commands.Settings
             if (layer == null)
                 throw new InvalidOperationException($"Layer not found: {LayerId}");
             
-            uint colorArgb = string.IsNullOrEmpty(Color) ? 0xFFFF0000u : ColorUtil.HexToArgb(Color); // Default red
+            uint colorArgb = string.IsNullOrEmpty(Color) ? ColorConstants.RED : ColorUtil.HexToArgb(Color); // Default red
             
             if (layer is EncOwnshipLayer ownshipLayer)
             {

@@ -27,7 +27,7 @@ public record SetVslineInfo : CommandBase
         {
             return;
         }
-        uint colorArgb = string.IsNullOrEmpty(Color) ? 0xFFFF0000 : ColorUtil.HexToArgb(Color);
+        uint colorArgb = string.IsNullOrEmpty(Color) ? ColorConstants.RED : ColorUtil.HexToArgb(Color);
         ownshipLayer.SetVslineInfo(
             LineType,
             Rep ?? 1,

@@ -78,7 +78,7 @@ public record SetVslineInfo : CommandBase
             return;
         }
 
-        uint color = !String.IsNullOrEmpty(Color) ? ColorUtil.HexToArgb(Color) : 0xFFFF0000;
+        uint color = !String.IsNullOrEmpty(Color) ? ColorUtil.HexToArgb(Color) : ColorConstants.RED;
         layer.SetVslineInfo(TrackType ?? default, LineType, Rep ?? 1U, color, Width ?? 1, ShowDirection ?? false,
             ShowOpposite ?? false, IsShow ?? true);
     }
