@@ -13,7 +13,7 @@ namespace EnChart.Core.Application.Commands.Measure
         public required ScreenPoint Point { get; init; }
         
         [JsonPropertyName("color")]
-        public string Color { get; init; } = "#FF0000"; // Default red
+        public string Color { get; init; } = ColorConstants.RED_HEX; // Default red
         
         [JsonPropertyName("unit")]
         public UnitType Unit { get; init; } = UnitType.NM; // Default nautical miles
@@ -22,7 +22,7 @@ namespace EnChart.Core.Application.Commands.Measure
         public short TextSize { get; init; } // Default to let C++ decide
         
         [JsonPropertyName("textColor")]
-        public string? TextColor { get; init; } = "#000000"; // Default black
+        public string? TextColor { get; init; } = ColorConstants.BLACK_HEX; // Default black
         
         [JsonPropertyName("calcType")]
         public CalcType CalcType { get; init; } = CalcType.Line; // Default to let C++ decide

@@ -47,8 +47,8 @@ public record SetTrackInfo : CommandBase, ISettingsCommand
         {
             paint = new EncPaint
             {
-                LineColor = !string.IsNullOrEmpty(LineColor) ? LineColor : "#8B0000",
-                FillColor = !string.IsNullOrEmpty(FillColor) ? FillColor : "#8B0000"
+                LineColor = !string.IsNullOrEmpty(LineColor) ? LineColor : ColorConstants.DARK_RED_HEX,
+                FillColor = !string.IsNullOrEmpty(FillColor) ? FillColor : ColorConstants.DARK_RED_HEX
             };
         }
 
