@@ -50,7 +50,7 @@ namespace EnChart.Core.Application.Commands.Settings
                     LineType,
                     Repeat ?? 1,
                     colorArgb,
-                    Width ?? 1.0f,
+                    Width ?? StyleConstants.DEFAULT_STROKE_WIDTH,
                     ShowArrow ?? false,
                     ShowOpposite ?? false,
                     IsShow ?? true
@@ -63,7 +63,7 @@ namespace EnChart.Core.Application.Commands.Settings
                     LineType,
                     Repeat ?? 1,
                     colorArgb,
-                    Width ?? 1.0f,
+                    Width ?? StyleConstants.DEFAULT_STROKE_WIDTH,
                     ShowArrow ?? false,
                     ShowOpposite ?? false,
                     IsShow ?? true

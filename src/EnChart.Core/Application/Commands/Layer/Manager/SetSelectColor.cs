@@ -1,4 +1,5 @@
 using EnChart.Core.Domain.Interfaces;
+using EnChart.Core.Shared.Constants;
 using EnChart.Core.Shared.Util;
 
 namespace EnChart.Core.Application.Commands.Layer.Manager;
@@ -39,7 +40,7 @@ public record SetSelectColor : CommandBase
         uint color = Color != null ? ColorUtil.HexToArgb(Color) : 0xFF00FF00;
 
         // 指定がない場合は太さ1にする
-        float width = Width ?? 1f;
+        float width = Width ?? StyleConstants.DEFAULT_STROKE_WIDTH;
 
         // 選択色を設定する
         context.LayerMgr.SetSelectColor(color, width);

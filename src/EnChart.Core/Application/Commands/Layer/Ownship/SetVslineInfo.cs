@@ -32,7 +32,7 @@ public record SetVslineInfo : CommandBase
             LineType,
             Rep ?? 1,
             colorArgb,
-            Width ?? 1,
+            Width ?? StyleConstants.DEFAULT_STROKE_WIDTH,
             ShowDirection ?? false,
             ShowOpposite ?? false,
             IsShow ?? true

@@ -79,7 +79,7 @@ public record SetVslineInfo : CommandBase
         }
 
         uint color = !String.IsNullOrEmpty(Color) ? ColorUtil.HexToArgb(Color) : ColorConstants.RED;
-        layer.SetVslineInfo(TrackType ?? default, LineType, Rep ?? 1U, color, Width ?? 1, ShowDirection ?? false,
+        layer.SetVslineInfo(TrackType ?? default, LineType, Rep ?? 1U, color, Width ?? StyleConstants.DEFAULT_STROKE_WIDTH, ShowDirection ?? false,
             ShowOpposite ?? false, IsShow ?? true);
     }
 }
