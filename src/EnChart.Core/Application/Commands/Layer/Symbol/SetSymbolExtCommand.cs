@@ -72,7 +72,7 @@ public record SetSymbolExt : CommandBase
             ExtStyle, 
             Paint, 
             Size, 
-            Scale ?? 1.0f, 
+            Scale ?? StyleConstants.DEFAULT_SCALE, 
             IsShow ?? true
         );
     }
