@@ -165,7 +165,7 @@ public record AddRangeCircle : CommandBase
 			layer.SetRangeCircleExtStyle(
 				allocatedId,
 				Start ?? 0f,
-				Sweep ?? 360f,
+				Sweep ?? OverlayConstants.FULL_ROTATION_DEGREES,
 				(short)(AngleInterval ?? 0),
 				InnerRadius ?? 0f,
 				extPaint,
