@@ -57,7 +57,7 @@ public record SetTrackInfo : CommandBase, ISettingsCommand
             case EncOwnshipLayer ownship:
                 ownship.SetTrackInfo(
                     View ?? default,
-                    DueTime ?? 1000,
+                    DueTime ?? TimeConstants.DEFAULT_TRACK_SAVE_INTERVAL_MS,
                     Count ?? 10,
                     paint,
                     false);
@@ -69,7 +69,7 @@ public record SetTrackInfo : CommandBase, ISettingsCommand
                 symbol.SetTrackInfo(
                     TrackType ?? default,
                     View ?? default,
-                    DueTime ?? 1000,
+                    DueTime ?? TimeConstants.DEFAULT_TRACK_SAVE_INTERVAL_MS,
                     Count ?? 10,
                     paint);
                 if (IsShow.HasValue)

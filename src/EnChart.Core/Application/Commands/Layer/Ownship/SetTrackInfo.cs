@@ -35,7 +35,7 @@ public record SetTrackInfo : CommandBase
 
         ownshipLayer.SetTrackInfo(
             View ?? default,
-            DueTime ?? 1000,
+            DueTime ?? TimeConstants.DEFAULT_TRACK_SAVE_INTERVAL_MS,
             NumPoints ?? 10,
             paint,
             IsShow ?? false

@@ -67,6 +67,6 @@ public record SetTrackInfo : CommandBase
                 LineColor = Color,
             };
         }
-        layer.SetTrackInfo(TrackType ?? default, View ?? default, DueTime ?? 1000U, NumPoints ?? 10, paint);
+        layer.SetTrackInfo(TrackType ?? default, View ?? default, DueTime ?? TimeConstants.DEFAULT_TRACK_SAVE_INTERVAL_MS, NumPoints ?? 10, paint);
     }
 }
