@@ -59,6 +59,6 @@ public record AddBearingCursor : CommandBase
                 : "No Ownship layer found in context");
         }
 
-        layer.AddBearingCursor(Color ?? ColorConstants.RED, Width ?? 1f, Pivot);
+        layer.AddBearingCursor(Color ?? ColorConstants.RED, Width ?? StyleConstants.DEFAULT_STROKE_WIDTH, Pivot);
     }
 }
