@@ -42,7 +42,7 @@ namespace EnChart.Core.Application.Commands.Settings
             if (layer == null)
                 throw new InvalidOperationException($"Layer not found: {LayerId}");
             
-            uint colorArgb = string.IsNullOrEmpty(Color) ? 0xFFFF0000u : (uint)ColorUtil.HexToArgb(Color); // Default red
+            uint colorArgb = string.IsNullOrEmpty(Color) ? ColorConstants.RED : ColorUtil.HexToArgb(Color); // Default red
             
             if (layer is EncOwnshipLayer ownshipLayer)
             {
@@ -50,7 +50,7 @@ namespace EnChart.Core.Application.Commands.Settings
                     LineType,
                     Repeat ?? 1,
                     colorArgb,
-                    Width ?? 1.0f,
+                    Width ?? StyleConstants.DEFAULT_STROKE_WIDTH,
                     ShowArrow ?? false,
                     ShowOpposite ?? false,
                     IsShow ?? true
@@ -63,7 +63,7 @@ namespace EnChart.Core.Application.Commands.Settings
                     LineType,
                     Repeat ?? 1,
                     colorArgb,
-                    Width ?? 1.0f,
+                    Width ?? StyleConstants.DEFAULT_STROKE_WIDTH,
                     ShowArrow ?? false,
                     ShowOpposite ?? false,
                     IsShow ?? true

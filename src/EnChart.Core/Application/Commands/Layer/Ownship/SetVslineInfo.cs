@@ -27,12 +27,12 @@ public record SetVslineInfo : CommandBase
         {
             return;
         }
-        uint colucCode = string.IsNullOrEmpty(Color) ? 0xFFFF0000 : ColorUtil.HexToArgb(Color);
+        uint colorArgb = string.IsNullOrEmpty(Color) ? ColorConstants.RED : ColorUtil.HexToArgb(Color);
         ownshipLayer.SetVslineInfo(
             LineType,
             Rep ?? 1,
-            colucCode,
-            Width ?? 1,
+            colorArgb,
+            Width ?? StyleConstants.DEFAULT_STROKE_WIDTH,
             ShowDirection ?? false,
             ShowOpposite ?? false,
             IsShow ?? true

@@ -78,8 +78,8 @@ public record SetVslineInfo : CommandBase
             return;
         }
 
-        uint color = (uint)(!String.IsNullOrEmpty(Color) ? (int)ColorUtil.HexToArgb(Color) : unchecked((int)0xFFFF0000));
-        layer.SetVslineInfo(TrackType ?? default, LineType, Rep ?? 1U, color, Width ?? 1, ShowDirection ?? false,
+        uint color = !String.IsNullOrEmpty(Color) ? ColorUtil.HexToArgb(Color) : ColorConstants.RED;
+        layer.SetVslineInfo(TrackType ?? default, LineType, Rep ?? 1U, color, Width ?? StyleConstants.DEFAULT_STROKE_WIDTH, ShowDirection ?? false,
             ShowOpposite ?? false, IsShow ?? true);
     }
 }
