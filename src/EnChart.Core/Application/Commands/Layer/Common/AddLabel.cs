@@ -85,7 +85,7 @@ public record AddLabel : CommandBase
         if (null != layer)
         {
             uint textColor = string.IsNullOrEmpty(TextColor) ? ColorConstants.DEFAULT_TEXT_COLOR : ColorUtil.HexToArgb(TextColor);
-            layer.AddLabel(OwnerId, Label, Index ?? 0, Order ?? Constants.ORDER_NONE, (short)(TextType ?? default(TextEncoding)), 
+            layer.AddLabel(OwnerId, Label, Index ?? 0, Order ?? -1, (short)(TextType ?? default(TextEncoding)), 
                 (short)(Position ?? default(TextPosition)), TextSize ?? 0, textColor, BackgroundColor, IsShow ?? true);
         }
     }

@@ -3,7 +3,6 @@ using System.Text.Json.Serialization;
 using EnChart.Core.Application.Interfaces;
 using EnChart.Core.Domain.Entities.Layers;
 using EnChart.Core.Domain.Interfaces;
-using EnChart.Core.Shared.Constants;
 
 namespace EnChart.Core.Application.Commands.Layer.Common;
 
@@ -26,6 +25,6 @@ public record RemoveLabel : CommandBase
 		if (context.FindLayer(this.LayerId) is not EncLayer layer)
 			throw new InvalidOperationException(message: $"Layer not found: {this.LayerId}");
 
-		layer.RemoveLabel(ownerId: this.OwnerId, order: this.Order ?? Constants.ORDER_NONE, index: this.Index ?? -1);
+		layer.RemoveLabel(ownerId: this.OwnerId, order: this.Order ?? -1, index: this.Index ?? -1);
 	}
 }

@@ -3,7 +3,6 @@ using System.Text.Json.Serialization;
 using EnChart.Core.Application.Interfaces;
 using EnChart.Core.Domain.Entities.Layers;
 using EnChart.Core.Domain.Interfaces;
-using EnChart.Core.Shared.Constants;
 
 namespace EnChart.Core.Application.Commands.Layer.Common;
 
@@ -29,6 +28,6 @@ public record SetLabelShow : CommandBase
 		if (context.FindLayer(this.LayerId) is not EncLayer layer)
 			throw new InvalidOperationException(message: $"Layer not found: {this.LayerId}");
 
-		layer.SetShowLabel(ownerId: this.OwnerId, order: this.Order ?? Constants.ORDER_NONE, index: this.Index ?? -1, show: this.IsShow ?? true);
+		layer.SetShowLabel(ownerId: this.OwnerId, order: this.Order ?? -1, index: this.Index ?? -1, show: this.IsShow ?? true);
 	}
 }
