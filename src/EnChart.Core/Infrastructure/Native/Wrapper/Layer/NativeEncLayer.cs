@@ -188,8 +188,7 @@ namespace EnChart.Core.Infrastructure.Native.Wrapper.Layer
 
             return PInvokeHelper.ExecuteSafe(() =>
             {
-                short res = IEncLayer_SetShow(handle, (short)(show ? 1 : 0));
-                return res;
+                return IEncLayer_SetShow(handle, (short)(show ? 1 : 0));
             }, nameof(SetShow)) > 0;
         }
 
@@ -217,8 +216,7 @@ namespace EnChart.Core.Infrastructure.Native.Wrapper.Layer
 
             return (ObjectStatus)PInvokeHelper.ExecuteSafe(() =>
             {
-                short res = IEncLayer_SetShowObject(handle, id, (short)(show ? 1 : 0));
-                return res;
+                return IEncLayer_SetShowObject(handle, id, (short)(show ? 1 : 0));
             }, nameof(SetShowObject));
         }
 
@@ -232,8 +230,7 @@ namespace EnChart.Core.Infrastructure.Native.Wrapper.Layer
 
             return (ObjectStatus)PInvokeHelper.ExecuteSafe(() =>
             {
-                short res = IEncLayer_SetShowObjectWithOrder(handle, id, order, (short)(show ? 1 : 0));
-                return res;
+                return IEncLayer_SetShowObjectWithOrder(handle, id, order, (short)(show ? 1 : 0));
             }, nameof(SetShowObject));
         }
 
@@ -247,8 +244,7 @@ namespace EnChart.Core.Infrastructure.Native.Wrapper.Layer
 
             return (ObjectStatus)PInvokeHelper.ExecuteSafe(() =>
             {
-                short res = IEncLayer_ShowObject(handle, id);
-                return res;
+                return IEncLayer_ShowObject(handle, id);
             }, nameof(GetShowObject));
         }
 
@@ -262,8 +258,7 @@ namespace EnChart.Core.Infrastructure.Native.Wrapper.Layer
 
             return (ObjectStatus)PInvokeHelper.ExecuteSafe(() =>
             {
-                short res = IEncLayer_ShowObjectWithOrder(handle, id, order);
-                return res;
+                return IEncLayer_ShowObjectWithOrder(handle, id, order);
             }, nameof(GetShowObject));
         }
 
@@ -277,8 +272,7 @@ namespace EnChart.Core.Infrastructure.Native.Wrapper.Layer
 
             return PInvokeHelper.ExecuteSafe(() =>
             {
-                short res = IEncLayer_SetBrightness(handle, bright);
-                return res;
+                return IEncLayer_SetBrightness(handle, bright);
             }, nameof(SetBrightness)) > 0;
         }
 
@@ -292,8 +286,7 @@ namespace EnChart.Core.Infrastructure.Native.Wrapper.Layer
 
             return PInvokeHelper.ExecuteSafe(() =>
             {
-                short res = IEncLayer_SetLabelBrightness(handle, bright);
-                return res;
+                return IEncLayer_SetLabelBrightness(handle, bright);
             }, nameof(SetLabelBrightness)) > 0;
         }
 
@@ -420,8 +413,7 @@ namespace EnChart.Core.Infrastructure.Native.Wrapper.Layer
 
             return PInvokeHelper.ExecuteSafe(() =>
             {
-                short res = IEncLayer_SetBrightObject(handle, id, bright);
-                return res;
+                return IEncLayer_SetBrightObject(handle, id, bright);
             }, nameof(SetBrightObject)) > 0;
         }
 
@@ -681,8 +673,7 @@ namespace EnChart.Core.Infrastructure.Native.Wrapper.Layer
 
             return PInvokeHelper.ExecuteSafe(() =>
             {
-                short res = IEncLayer_SetShowLabel(handle, ownerId, order, index, (short)(show ? 1 : 0));
-                return res;
+                return IEncLayer_SetShowLabel(handle, ownerId, order, index, (short)(show ? 1 : 0));
             }, nameof(SetShowLabel)) > 0;
         }
 
@@ -728,8 +719,7 @@ namespace EnChart.Core.Infrastructure.Native.Wrapper.Layer
 
             return PInvokeHelper.ExecuteSafe(() =>
             {
-                short res = IEncLayer_RemoveLabel(handle, ownerId, order, index);
-                return res;
+                return IEncLayer_RemoveLabel(handle, ownerId, order, index);
             }, nameof(RemoveLabel)) > 0;
         }
         #endregion
@@ -749,8 +739,7 @@ namespace EnChart.Core.Infrastructure.Native.Wrapper.Layer
 
             return PInvokeHelper.ExecuteSafe(() =>
             {
-                short res = IEncLayer_AddPeriodObject(handle, id, dueTime, alpha);
-                return res;
+                return IEncLayer_AddPeriodObject(handle, id, dueTime, alpha);
             }, nameof(AddPeriodObject)) > 0;
         }
 
@@ -768,8 +757,7 @@ namespace EnChart.Core.Infrastructure.Native.Wrapper.Layer
 
             return PInvokeHelper.ExecuteSafe(() =>
             {
-                short res = IEncLayer_AddPeriodObjects(handle, ids, (uint)ids.Length, dueTime, alpha);
-                return res;
+                return IEncLayer_AddPeriodObjects(handle, ids, (uint)ids.Length, dueTime, alpha);
             }, nameof(AddPeriodObjects)) > 0;
         }
 
@@ -785,8 +773,7 @@ namespace EnChart.Core.Infrastructure.Native.Wrapper.Layer
 
             return PInvokeHelper.ExecuteSafe(() =>
             {
-                short res = IEncLayer_RemovePeriodObject(handle, id);
-                return res;
+                return IEncLayer_RemovePeriodObject(handle, id);
             }, nameof(RemovePeriodObject)) > 0;
         }
 
@@ -801,8 +788,7 @@ namespace EnChart.Core.Infrastructure.Native.Wrapper.Layer
 
             return PInvokeHelper.ExecuteSafe(() =>
             {
-                short res = IEncLayer_RemoveAllPeriodObject(handle);
-                return res;
+                return IEncLayer_RemoveAllPeriodObject(handle);
             }, nameof(RemoveAllPeriodObject)) > 0;
         }
         #endregion
