@@ -233,11 +233,9 @@ namespace EnChart.Core.Infrastructure.Native.Wrapper
             if (chart == null || chart.IsInvalid)
                 throw new ArgumentNullException(nameof(chart));
 
-            var result = PInvokeHelper.ExecuteSafe(
+            return PInvokeHelper.ExecuteSafe(
                 () => IEncUtil_SelectEnd(chart, layerHandle, objType, (short)(isFind ? 1 : 0)),
                 nameof(SelectEnd));
-
-            return result;
         }
         #endregion
     }
