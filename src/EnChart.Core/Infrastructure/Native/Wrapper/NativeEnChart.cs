@@ -486,10 +486,9 @@ internal class NativeEnChart : IDisposable
             return;
 
         IntPtr localImage = image;
-        IntPtr result = PInvokeHelper.ExecuteSafe(() => 
+        image = PInvokeHelper.ExecuteSafe(() => 
             IEnChart_ReleaseImageFile(_handle, localImage),
             nameof(ReleaseImageFile));
-        image = result;
     }
 
     #endregion
