@@ -4,6 +4,7 @@ using EnChart.Core.Domain.Events;
 using EnChart.Core.Infrastructure.Native.Handle;
 using EnChart.Core.Infrastructure.Native.Handle.Layer;
 using EnChart.Core.Infrastructure.Native.Model;
+using EnChart.Core.Shared.Constants;
 
 namespace EnChart.Core.Infrastructure.Native.Wrapper;
 
@@ -386,7 +387,7 @@ internal class NativeEnChart : IDisposable
     /// <param name="tsz">Text size</param>
     /// <param name="f_ll">Show latitude/longitude flag</param>
     /// <param name="f_xy">Show x/y coordinates flag</param>
-    public void SetStatusBar(uint oc, short pos = 8, uint tcolor = 0xFF000000, 
+    public void SetStatusBar(uint oc, short pos = 8, uint tcolor = ColorConstants.DEFAULT_TEXT_COLOR, 
         short tsz = 11, short f_ll = 1, short f_xy = 1)
     {
         ThrowIfDisposed();

@@ -692,7 +692,7 @@ namespace EnChart.Core.Infrastructure.Native.Wrapper.Layer
         /// <param name="backgroundColorHandle">배경 색상 핸들</param>
         /// <param name="show">표시 여부</param>
         public static uint AddLabel(LayerHandle handle, uint ownerId, string label, int index = 0, int order = -1,
-            short textType = 0, short position = 0, short textSize = 0, uint textColor = 0xFF000000,
+            short textType = 0, short position = 0, short textSize = 0, uint textColor = ColorConstants.DEFAULT_TEXT_COLOR,
             ColorInfoHandle? backgroundColorHandle = null, bool show = true)
         {
             if (handle == null || handle.IsInvalid)

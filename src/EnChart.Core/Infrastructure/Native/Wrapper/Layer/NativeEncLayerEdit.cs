@@ -1,6 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 using EnChart.Core.Infrastructure.Native.Handle.Layer;
+using EnChart.Core.Shared.Constants;
 
 namespace EnChart.Core.Infrastructure.Native.Wrapper.Layer
 {
@@ -111,7 +112,7 @@ namespace EnChart.Core.Infrastructure.Native.Wrapper.Layer
             short textType = 0,
             short textPos = 0,
             short textSize = 12,
-            uint textColor = 0xFF000000)
+            uint textColor = ColorConstants.DEFAULT_TEXT_COLOR)
         {
             if (layer == null || layer.IsInvalid)
                 throw new ArgumentNullException(nameof(layer));

@@ -4,6 +4,7 @@ using EnChart.Core.Domain.ValueObjects;
 using EnChart.Core.Infrastructure.Native.Handle;
 using EnChart.Core.Infrastructure.Native.Handle.Layer;
 using EnChart.Core.Infrastructure.Native.Model;
+using EnChart.Core.Shared.Constants;
 
 namespace EnChart.Core.Infrastructure.Native.Wrapper.Layer
 {
@@ -1362,7 +1363,7 @@ namespace EnChart.Core.Infrastructure.Native.Wrapper.Layer
                                         short textType = 0,
                                         short textPos = 0,
                                         short textSize = 0,
-                                        uint textColor = 0xFF000000,
+                                        uint textColor = ColorConstants.DEFAULT_TEXT_COLOR,
                                         ColorInfoHandle colorHandle = null,
                                         bool show = true,
                                         bool selectable = true)
@@ -1401,7 +1402,7 @@ namespace EnChart.Core.Infrastructure.Native.Wrapper.Layer
                                                         short textType = 0,
                                                         short textPos = 0,
                                                         short textSize = 0,
-                                                        uint textColor = 0xFF000000,
+                                                        uint textColor = ColorConstants.DEFAULT_TEXT_COLOR,
                                                         uint id = 0,
                                                         int order = -1,
                                                         ColorInfoHandle colorHandle = null,
@@ -1441,7 +1442,7 @@ namespace EnChart.Core.Infrastructure.Native.Wrapper.Layer
                                             short textType = 0,
                                             short textPos = 0,
                                             short textSize = 0,
-                                            uint textColor = 0xFF000000,
+                                            uint textColor = ColorConstants.DEFAULT_TEXT_COLOR,
                                             uint id = 0,
                                             int order = -1,
                                             ColorInfoHandle colorHandle = null,

@@ -1,6 +1,7 @@
 using System.Runtime.InteropServices;
 using EnChart.Core.Infrastructure.Native.Handle.Layer;
 using EnChart.Core.Infrastructure.Native.Model;
+using EnChart.Core.Shared.Constants;
 
 namespace EnChart.Core.Infrastructure.Native.Wrapper.Layer;
 
@@ -70,6 +71,6 @@ internal static class NativeEncShapeObj
     public static nint MakeShape(LayerHandle layer, string shapeFile, string? epsg = null, int simplify = 5000, uint id = 0, Handle.ColorInfoHandle? colorHandle = null, bool show = true)
         => PInvokeHelper.ExecuteSafe(() => IEncShapeObj_MakeShape(layer, shapeFile, epsg, simplify, id, (nint)(colorHandle ?? Handle.ColorInfoHandle.Null), (short)(show ? 1 : 0)), "MakeShape");
 
-    public static nint MakeShapeWithName(LayerHandle layer, string shapeFile, string? epsg = null, int nameField = -1, short textType = 0, int simplify = 5000, uint id = 0, short textSize = 0, uint textColor = 0xff000000, Handle.ColorInfoHandle? colorHandle = null, bool show = true)
+    public static nint MakeShapeWithName(LayerHandle layer, string shapeFile, string? epsg = null, int nameField = -1, short textType = 0, int simplify = 5000, uint id = 0, short textSize = 0, uint textColor = ColorConstants.DEFAULT_TEXT_COLOR, Handle.ColorInfoHandle? colorHandle = null, bool show = true)
         => PInvokeHelper.ExecuteSafe(() => IEncShapeObj_MakeShapeWithName(layer, shapeFile, epsg, nameField, textType, simplify, id, textSize, textColor, (nint)(colorHandle ?? Handle.ColorInfoHandle.Null), (short)(show ? 1 : 0)), "MakeShapeWithName");
 }
