@@ -3,6 +3,7 @@ using System.Runtime.InteropServices;
 using EnChart.Core.Infrastructure.Native.Handle;
 using EnChart.Core.Infrastructure.Native.Handle.Layer;
 using EnChart.Core.Infrastructure.Native.Model;
+using EnChart.Core.Shared.Constants;
 
 namespace EnChart.Core.Infrastructure.Native.Wrapper.Layer
 {
@@ -221,8 +222,8 @@ namespace EnChart.Core.Infrastructure.Native.Wrapper.Layer
         #region RangeCircleOverlay 메서드
 
         public static unsafe uint AddRangeCircle(LayerHandle handle,
-                            short count = 8,
-                            float distance = 400,
+                            short count = OverlayConstants.DEFAULT_RANGE_CIRCLE_COUNT,
+                            float distance = DistanceConstants.DEFAULT_RANGE_DISTANCE,
                             short unit = 0,
                             uint id = 0,
                             bool fromOwnship = true,
@@ -268,8 +269,8 @@ namespace EnChart.Core.Infrastructure.Native.Wrapper.Layer
         public static unsafe uint AddRangeCircle(LayerHandle handle,
                     double lon,
                     double lat,
-                    short count = 8,
-                    float distance = 400,
+                    short count = OverlayConstants.DEFAULT_RANGE_CIRCLE_COUNT,
+                    float distance = DistanceConstants.DEFAULT_RANGE_DISTANCE,
                     short unit = 0,
                     uint id = 0,
                     bool showText = true,
@@ -340,8 +341,8 @@ namespace EnChart.Core.Infrastructure.Native.Wrapper.Layer
         public static unsafe uint AddRangeSector(LayerHandle handle,
                             float startAngle,
                             float sweepAngle,
-                            short count = 8,
-                            float distance = 400,
+                            short count = OverlayConstants.DEFAULT_RANGE_CIRCLE_COUNT,
+                            float distance = DistanceConstants.DEFAULT_RANGE_DISTANCE,
                             short unit = 0,
                             uint id = 0,
                             bool fromOwnship = true,
@@ -391,8 +392,8 @@ namespace EnChart.Core.Infrastructure.Native.Wrapper.Layer
                     double lat,
                     float startAngle,
                     float sweepAngle,
-                    short count = 8,
-                    float distance = 400,
+                    short count = OverlayConstants.DEFAULT_RANGE_CIRCLE_COUNT,
+                    float distance = DistanceConstants.DEFAULT_RANGE_DISTANCE,
                     short unit = 0,
                     uint id = 0,
                     bool showText = true,
@@ -448,11 +449,11 @@ namespace EnChart.Core.Infrastructure.Native.Wrapper.Layer
             short coord = 0,
             bool showFractional = true,
             bool showZone = true,
-            short precision = 5,
+            short precision = OverlayConstants.DEFAULT_PRECISION,
             bool showBlock = true,
             bool showGradation = true,
-            short graduationCount = 5,
-            short graduationSize = 8)
+            short graduationCount = OverlayConstants.DEFAULT_GRADUATION_COUNT,
+            short graduationSize = OverlayConstants.DEFAULT_GRADUATION_SIZE)
         {
             return PInvokeHelper.ExecuteSafe(() =>
             {
@@ -472,7 +473,7 @@ namespace EnChart.Core.Infrastructure.Native.Wrapper.Layer
         public static unsafe bool SetRangeCircleExtStyle(LayerHandle handle,
                             uint id,
                             float startAngle = 0,
-                            float sweepAngle = 360f,
+                            float sweepAngle = OverlayConstants.FULL_ROTATION_DEGREES,
                             short azimuthAngleCount = 15,
                             float unmarkDistance = 0,
                             ColorInfo? colorInfo = null,
