@@ -192,8 +192,8 @@ internal static class NativeEncRadarObj
     /// <param name="trail">트레일 비율 (0.0 ~ 1.0)</param>
     /// <param name="show">표시 여부</param>
     /// <returns>생성된 방사형 객체 핸들</returns>
-    public static nint MakeRadarByOwner(LayerHandle layer, uint owner, float range = 10000f,
-        UnitType unit = UnitType.M, ushort cycle = 2500, uint id = 0, float trail = 0.5f, bool show = true)
+    public static nint MakeRadarByOwner(LayerHandle layer, uint owner, float range = DistanceConstants.DEFAULT_RADAR_DETECTION_RANGE,
+        UnitType unit = UnitType.M, ushort cycle = 2500, uint id = 0, float trail = OverlayConstants.DEFAULT_TRAIL_RATIO, bool show = true)
         => PInvokeHelper.ExecuteSafe(() => IEncRadarObj_MakeRadarByOwner(layer, owner, range, (short)unit, cycle, id, trail, (short)(show ? 1 : 0)), "MakeRadarByOwner");
 
     /// <summary>
@@ -209,8 +209,8 @@ internal static class NativeEncRadarObj
     /// <param name="trail">트레일 비율 (0.0 ~ 1.0)</param>
     /// <param name="show">표시 여부</param>
     /// <returns>생성된 방사형 객체 핸들</returns>
-    public static nint MakeRadarByPosition(LayerHandle layer, double lon, double lat, float range = 10000f,
-        UnitType unit = UnitType.M, ushort cycle = 2500, uint id = 0, float trail = 0.5f, bool show = true)
+    public static nint MakeRadarByPosition(LayerHandle layer, double lon, double lat, float range = DistanceConstants.DEFAULT_RADAR_DETECTION_RANGE,
+        UnitType unit = UnitType.M, ushort cycle = 2500, uint id = 0, float trail = OverlayConstants.DEFAULT_TRAIL_RATIO, bool show = true)
         => PInvokeHelper.ExecuteSafe(() => IEncRadarObj_MakeRadarByPosition(layer, lon, lat, range, (short)unit, cycle, id, trail, (short)(show ? 1 : 0)), "MakeRadarByPosition");
 
     /// <summary>
