@@ -68,9 +68,9 @@ internal static class NativeEncShapeObj
     public static uint GetMakeObjId(nint obj)
         => PInvokeHelper.ExecuteSafe(() => IEncShapeObj_GetMakeObjId(obj), "GetMakeObjId");
 
-    public static nint MakeShape(LayerHandle layer, string shapeFile, string? epsg = null, int simplify = 5000, uint id = 0, Handle.ColorInfoHandle? colorHandle = null, bool show = true)
+    public static nint MakeShape(LayerHandle layer, string shapeFile, string? epsg = null, int simplify = OverlayConstants.DEFAULT_SIMPLIFY_LEVEL, uint id = 0, Handle.ColorInfoHandle? colorHandle = null, bool show = true)
         => PInvokeHelper.ExecuteSafe(() => IEncShapeObj_MakeShape(layer, shapeFile, epsg, simplify, id, (nint)(colorHandle ?? Handle.ColorInfoHandle.Null), (short)(show ? 1 : 0)), "MakeShape");
 
-    public static nint MakeShapeWithName(LayerHandle layer, string shapeFile, string? epsg = null, int nameField = -1, short textType = 0, int simplify = 5000, uint id = 0, short textSize = 0, uint textColor = ColorConstants.DEFAULT_TEXT_COLOR, Handle.ColorInfoHandle? colorHandle = null, bool show = true)
+    public static nint MakeShapeWithName(LayerHandle layer, string shapeFile, string? epsg = null, int nameField = -1, short textType = 0, int simplify = OverlayConstants.DEFAULT_SIMPLIFY_LEVEL, uint id = 0, short textSize = 0, uint textColor = ColorConstants.DEFAULT_TEXT_COLOR, Handle.ColorInfoHandle? colorHandle = null, bool show = true)
         => PInvokeHelper.ExecuteSafe(() => IEncShapeObj_MakeShapeWithName(layer, shapeFile, epsg, nameField, textType, simplify, id, textSize, textColor, (nint)(colorHandle ?? Handle.ColorInfoHandle.Null), (short)(show ? 1 : 0)), "MakeShapeWithName");
 }
