@@ -161,9 +161,9 @@ namespace EnChart.Core.Infrastructure.Native.Wrapper
             if (chart == null || chart.IsInvalid)
                 throw new ArgumentNullException(nameof(chart));
 
-            uint textColorBytes = ColorUtil.HexToArgb(textColor);
+            uint textColorArgb = ColorUtil.HexToArgb(textColor);
             return PInvokeHelper.ExecuteSafe(
-                () => IEncUtil_CalBegin(chart, x, y, colorPtr, unit, textSize, textColorBytes, (short)(calcArea ? 1 : 0), (short)(showCircle ? 1 : 0), (short)(showRect ? 1 : 0)),
+                () => IEncUtil_CalBegin(chart, x, y, colorPtr, unit, textSize, textColorArgb, (short)(calcArea ? 1 : 0), (short)(showCircle ? 1 : 0), (short)(showRect ? 1 : 0)),
                 nameof(CalBegin)) > 0;
         }
 
