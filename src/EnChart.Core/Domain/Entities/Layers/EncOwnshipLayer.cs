@@ -102,7 +102,7 @@ namespace EnChart.Core.Domain.Entities.Layers
         /// <returns>True: Success, False: Failure</returns>
         public bool SetVslineInfo(TrackLineType? lineType,
                                   uint rep = 1,
-                                  uint color = 0xFFFF0000,
+                                  uint color = ColorConstants.RED,
                                   float width = StyleConstants.DEFAULT_STROKE_WIDTH,
                                   bool showDirection = false,
                                   bool showOpposite = false,
@@ -245,7 +245,7 @@ namespace EnChart.Core.Domain.Entities.Layers
         /// <param name="width">Line width</param>
         /// <param name="pivot">Pivot position. NaN uses the positio of current own-ship</param>
         /// <returns>True: Success, False: Failure</returns>
-        public bool AddBearingCursor(uint color = 0xFFFF0000, float width = StyleConstants.DEFAULT_STROKE_WIDTH,
+        public bool AddBearingCursor(uint color = ColorConstants.RED, float width = StyleConstants.DEFAULT_STROKE_WIDTH,
                                      LatLng? pivot = null)
         {
             if (_handle == null || _handle.IsInvalid)

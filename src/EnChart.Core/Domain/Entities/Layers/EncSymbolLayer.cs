@@ -56,7 +56,7 @@ namespace EnChart.Core.Domain.Entities.Layers
             return NativeEncSymbolLayer.SetShowTrackById(_handle, id, show);
         }
 
-        public bool SetVslineInfo(TrackType? type, TrackLineType? lineType, uint rep = 1, uint color = 0xFFFF0000,
+        public bool SetVslineInfo(TrackType? type, TrackLineType? lineType, uint rep = 1, uint color = ColorConstants.RED,
             float width = StyleConstants.DEFAULT_STROKE_WIDTH, bool showDirection = false, bool showOpposite = false, bool isShow = true)
         {
             if (_handle is null || _handle.IsInvalid) throw new InvalidOperationException("Layer not initialized");
