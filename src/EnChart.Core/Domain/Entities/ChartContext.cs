@@ -731,14 +731,7 @@ public class ChartContext : IChartContext, IDisposable, IChartContext_Internal, 
         }
         private set
         {
-            InstanceState previous;
-            lock (_stateLock)
-            {
-                if (_state == value) return;
-                previous = _state;
-                _state = value;
-            }
-            OnStateChanged(previous, value);
+            ChangeState(value);
         }
     }
 
@@ -878,16 +871,19 @@ public class ChartContext : IChartContext, IDisposable, IChartContext_Internal, 
     internal void HandleNativeCrash(NativeInstanceCrashException ex)
     {
         Console.Error.WriteLine($"[ChartContext] Native crash detected: {ex.Message}");
-        InstanceState previousState;
+        ChangeState(InstanceState.Crashed, ex);
+    }
+
+    private void ChangeState(InstanceState value, Exception? cause = null)
+    {
+        InstanceState previous;
         lock (_stateLock)
         {
-            previousState = _state;
-            _state = InstanceState.Crashed;
+            if (_state == value) return;
+            previous = _state;
+            _state = value;
         }
-        if (previousState != InstanceState.Crashed)
-        {
-            OnStateChanged(previousState, InstanceState.Crashed, ex);
-        }
+        OnStateChanged(previous, value, cause);
     }
 
     private void OnStateChanged(InstanceState previous, InstanceState current, Exception? cause = null)
