@@ -3,6 +3,7 @@ using System.Drawing;
 using System.Text.Json;
 using System.Text.Json.Serialization;
 using EnChart.Core.Shared.Constants;
+using EnChart.Core.Shared.Util;
 
 namespace EnChart.Core.Shared.Converters
 {
@@ -53,7 +54,7 @@ namespace EnChart.Core.Shared.Converters
                 {
                     argb = (uint)reader.GetDouble();
                 }
-                return ColorFromArgb(argb);
+                return ColorUtil.ArgbToColor(argb);
             }
             catch
             {
@@ -93,15 +94,6 @@ namespace EnChart.Core.Shared.Converters
                     Convert.ToInt32(hexStr.Substring(7, 2), 16)),
                 _ => Color.Black
             };
-        }
-
-        private static Color ColorFromArgb(uint argb)
-        {
-            var a = (argb >> ColorConstants.ALPHA_SHIFT) & ColorConstants.CHANNEL_MASK;
-            var r = (int)((argb >> ColorConstants.RED_SHIFT) & ColorConstants.CHANNEL_MASK);
-            var g = (int)((argb >> ColorConstants.GREEN_SHIFT) & ColorConstants.CHANNEL_MASK);
-            var b = (int)(argb & ColorConstants.CHANNEL_MASK);
-            return Color.FromArgb((int)a, r, g, b);
         }
     }
 }
